@@ -17,7 +17,6 @@ using mojoPortal.Web.Controls;
 using mojoPortal.Web.Framework;
 using mojoPortal.Web.UI;
 using mojoPortal.Business;
-using mojoPortal.Business.Commerce;
 using eStore.Business;
 using eStore.Helpers;
 using Resources;

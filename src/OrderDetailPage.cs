@@ -17,7 +17,6 @@ using mojoPortal.Web.Editor;
 using mojoPortal.Web.Framework;
 using mojoPortal.Web.UI;
 using log4net;
-using mojoPortal.Business.Commerce;
 using eStore.Business;
 using eStore.Helpers;
 using System.Text;

@@ -218,27 +218,27 @@ namespace eStore.UI
             // category id above 0, then all products.
             if (config.ShowSpecialProductsSetting)
             {
-                products = repository.GeteStoreSpecialProduct(store.Guid, ref totalpages);
+                products = repository.GeteStoreSpecialProduct(store.Guid, out totalpages);
 
             }else  if (config.ShowMostViewSetting)
             {
-                products = repository.GeteStoreMostViewItems(store.Guid, ref totalpages);
+                products = repository.GeteStoreMostViewItems(store.Guid, out totalpages);
 
             } else if (config.ShowDonationProductsSetting)
             {
-                products = repository.GeteStoreDonationItems(store.Guid, ref totalpages);
+                products = repository.GeteStoreDonationItems(store.Guid, out totalpages);
 
             } else if (config.ShowNewProductsSetting)
             {
-                products = repository.GeteStoreNewProduct(store.Guid, ref totalpages);
+                products = repository.GeteStoreNewProduct(store.Guid, out totalpages);
 
             } else if (categoryID>0)
             {
-                  products = repository.GeteStoreProductByCatID(store.Guid, categoryID, ref totalpages);
+                  products = repository.GeteStoreProductByCatID(store.Guid, categoryID, out totalpages);
             }
             else 
             {
-                products = repository.GeteStoreProduct(store.Guid, ref totalpages);
+                products = repository.GeteStoreProduct(store.Guid, out totalpages);
                 }
 
             // The list is cut here to page pageNumber of size pageSize. totalpages keeps whatever

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;
 using System.IO;
@@ -35,6 +36,10 @@ namespace eStore.UI
         private readonly eStoreDB repository = new eStoreDB();
         private readonly DBProperty dbProperty = new DBProperty();
         private readonly DBPropertyValue dbPropertyValue = new DBPropertyValue();
+
+        protected readonly eStoreDBCategory categoryrep = new eStoreDBCategory();
+        protected List<ud_eStoreCategoryList> lstAllCategory;
+        protected List<ud_eStoreCategory> lstParentCategory;
 
         private bool enableRatings = false;
         private bool enableRatingComments = false;
@@ -335,6 +340,10 @@ namespace eStore.UI
                 + siteSettings.SiteId.ToString()
                 + "/estoreproductpreviewfiles/";
 
+            // Both category lists load on every request for GetHtmlTree. The flat list holds every
+            // category with its Parent id.
+            lstAllCategory = categoryrep.GetTreeBySite(siteSettings.SiteGuid);
+            lstParentCategory = categoryrep.GetFirstCategoryBySite(siteSettings.SiteGuid);
         }
 
         private bool ParamsAreValid()
@@ -355,6 +364,67 @@ namespace eStore.UI
             EnableViewState = false;
         }
 
+        #endregion
+
+        #region GetTree
+
+        /// <summary>
+        /// Renders top-level categories as "&lt;li&gt;id-name&lt;/li&gt;"; for example, 3 and Shoes
+        /// give "&lt;li&gt;3-Shoes&lt;/li&gt;". Each item is followed by a nested list of its
+        /// children.
+        /// </summary>
+        protected string GetHtmlTree(int displayMode)
+        {
+            //-> {catID, catName}
+            
+                StringBuilder html = new StringBuilder(5000);
+
+                html.Append("<ul>");
+
+                foreach (var item in lstParentCategory)
+                {
+                    html.Append("<li>");
+                    // Invariant culture keeps ids as plain digits whatever the request culture.
+                    html.Append(item.CategoryID.ToString(CultureInfo.InvariantCulture));
+                    html.Append("-");
+                    html.Append(item.Name);
+                    html.Append("</li>");
+
+                    RecursiveProductTreeHtmlLoop(html, item.CategoryID, lstAllCategory, displayMode);
+
+                }
+                html.Append("</ul>");
+
+                return html.ToString();
+           
+        }
+       
+
+
+        /// <summary>
+        /// Children are the entries whose Parent equals parentId, and a &lt;ul&gt; is written even
+        /// when there are none. A category that is its own ancestor recurses until the stack
+        /// overflows.
+        /// </summary>
+        private void RecursiveProductTreeHtmlLoop(StringBuilder htmlProductTree, int parentId
+                                                , List<ud_eStoreCategoryList> allCategory
+                                                , int displayMode)
+        {
+            var lstsubCategory = allCategory.Where(p => p.Parent == parentId);
+
+            htmlProductTree.Append("<ul>");
+            foreach (var row in lstsubCategory)
+            {
+                htmlProductTree.Append("<li>");
+                htmlProductTree.Append(row.CategoryID.ToString(CultureInfo.InvariantCulture));
+                htmlProductTree.Append("-");
+                htmlProductTree.Append(row.Name);
+                htmlProductTree.Append("</li>");
+                RecursiveProductTreeHtmlLoop(htmlProductTree, row.CategoryID, allCategory, displayMode);
+            }
+            htmlProductTree.Append("</ul>");
+
+        }
         #endregion
 
         protected string FormatDescription(string description)

@@ -7,7 +7,6 @@ using System.Web.Configuration;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using GCheckout;
 using mojoPortal.Business;
 using mojoPortal.Web;
 using mojoPortal.Web.Controls;
@@ -105,7 +104,7 @@ namespace eStore.UI
             bool showRightSetting = config.ShowRightPanelSetting;
             bool showTopSetting = config.ShowTopPanelSetting;
             bool showBottomSetting = config.ShowBottomPanelSetting;
-            bool showCenterSetting = config.ShowCenterPanelSetting;
+            int showCenterSetting = config.ShowCenterPanelSetting;
 
             LoadSideContent(showLeftSetting, showRightSetting, showTopSetting,
                             showBottomSetting, showCenterSetting);

@@ -15,7 +15,7 @@ namespace eStore.UI
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
     [System.ComponentModel.ToolboxItem(false)]
     [System.Web.Script.Services.ScriptService]
-    public class eStore : System.Web.Services.WebService
+    public class eStoreService : System.Web.Services.WebService
     {
         private readonly eStoreDB repository = new eStoreDB();
 

@@ -7,10 +7,8 @@ namespace eStore.UI
     using System.Web.UI.WebControls;
     using eStore.Business;
     using eStore.Helpers;
-    using Locations;
     using log4net;
     using mojoPortal.Business;
-    using mojoPortal.Business.Commerce;
     using mojoPortal.Web;
     using mojoPortal.Web.Framework;
     using mojoPortal.Web.UI;

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using mojoPortal.FileSystem;
 using mojoPortal.Web;
 using mojoPortal.Web.Controls;
 using mojoPortal.Business.WebHelpers;

@@ -5,9 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using mojoPortal.FileSystem;
 using mojoPortal.Web;
-using mojoPortal.Web.Components;
 using mojoPortal.Web.Controls;
 using mojoPortal.Business.WebHelpers;
 using mojoPortal.Web.UI;
@@ -218,7 +216,7 @@ namespace eStore.UI
                 lblProductCategories.Visible = false;
                 lblProductCost.Visible = false;                
             }
-            pnlSearchBrimeTo.Visible = config.ShowPanelBrimeTo;
+            pnlSearchBrimeTo.Visible = config.ShowPanelComputerWorld;
             pnlMoreSearch.Visible = config.ShowPanelMore;
         }
 

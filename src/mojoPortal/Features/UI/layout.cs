@@ -15,7 +15,7 @@ using mojoPortal.Web;
 
 namespace mojoPortal.Features.UI
 {
-    public partial class layout
+    public partial class layout : System.Web.UI.MasterPage
     {
        
 
