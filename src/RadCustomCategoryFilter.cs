@@ -75,5 +75,14 @@ namespace eStore.UI
 
             return selectedValue;
         }
+
+        /// <summary>
+        /// Picking a category runs the grid's Filter command from the filter row, which reads the
+        /// value back through GetCurrentFilterValueFromControl and rebinds the grid.
+        /// </summary>
+        private void rcBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ((GridItem)((Control)sender).NamingContainer).FireCommandEvent("Filter", DataField);
+        }
     }
 }
