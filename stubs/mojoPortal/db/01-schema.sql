@@ -1,4 +1,5 @@
--- Host stand-in: the CMS's own tables (site, pages, modules on pages, module settings, users, friendly URLs).
+-- Host stand-in: the CMS's own tables (site, pages, modules on pages, module settings, users, friendly URLs,
+-- content meta, commerce report, tax classes, countries, the indexing queue).
 create table mp_sites (
   siteid int primary key,
   siteguid uuid not null unique,
@@ -7,7 +8,10 @@ create table mp_sites (
   defaultfromemailalias text not null default '',
   defaultcountryguid uuid,
   commercereportviewroles text not null default 'Admins;',
-  isserveradminsite boolean not null default true
+  isserveradminsite boolean not null default true,
+  captchaprovider text not null default 'SimpleMathCaptchaProvider',
+  recaptchaprivatekey text not null default '',
+  recaptchapublickey text not null default ''
 );
 create table mp_pages (
   pageid int primary key,
@@ -59,4 +63,64 @@ create table mp_friendlyurls (
   pageguid uuid,
   friendlyurl text not null unique,
   realurl text not null
+);
+create table mp_geocountries (
+  guid uuid primary key,
+  name text not null,
+  isocode2 text not null
+);
+create table mp_taxclasses (
+  guid uuid primary key,
+  siteguid uuid not null,
+  title text not null,
+  description text not null default ''
+);
+create table mp_commercereport (
+  rowguid uuid primary key,
+  siteguid uuid not null,
+  moduleguid uuid not null,
+  moduletitle text not null default '',
+  orderguid uuid not null,
+  userguid uuid,
+  username text not null default '',
+  useremail text not null default '',
+  itemname text not null default '',
+  quantity int not null default 1,
+  subtotal numeric(15,4) not null default 0,
+  orderdateutc timestamp not null default now()
+);
+create table mp_contentmeta (
+  guid uuid primary key,
+  siteguid uuid not null,
+  moduleguid uuid not null,
+  contentguid uuid not null,
+  name text not null default '',
+  scheme text not null default '',
+  langcode text not null default '',
+  dir text not null default '',
+  metacontent text not null default '',
+  sortrank int not null default 3,
+  createdby uuid,
+  lastmodby uuid,
+  lastmodutc timestamp not null default now()
+);
+create table mp_contentmetalinks (
+  guid uuid primary key,
+  siteguid uuid not null,
+  moduleguid uuid not null,
+  contentguid uuid not null,
+  rel text not null default '',
+  href text not null default '',
+  hreflang text not null default '',
+  sortrank int not null default 3,
+  createdby uuid,
+  lastmodby uuid,
+  lastmodutc timestamp not null default now()
+);
+create table mp_indexingqueue (
+  rowid serial primary key,
+  providername text not null,
+  itemguid uuid,
+  isdeleted boolean not null default false,
+  queuedutc timestamp not null default now()
 );

@@ -41,4 +41,19 @@ insert into mp_users (userid, userguid, siteid, name, email, password, roles) va
 insert into mp_friendlyurls (siteid, siteguid, pageguid, friendlyurl, realurl) values
  (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1009', '/store.aspx', '~/Default.aspx?pageid=9'),
  (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1010', '/thanh-toan-qua-ngan-hang.aspx', '~/Default.aspx?pageid=10'),
- (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1011', '/thanh-toan-tai-van-phong-cong-ty.aspx', '~/Default.aspx?pageid=11');
+ (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1011', '/thanh-toan-tai-van-phong-cong-ty.aspx', '~/Default.aspx?pageid=11'),
+ (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1001', '/', '~/Default.aspx?pageid=1');
+
+insert into mp_geocountries (guid, name, isocode2) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5001', 'Viet Nam', 'VN'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5002', 'United States', 'US');
+update mp_sites set defaultcountryguid = '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5001' where siteid = 1;
+
+insert into mp_taxclasses (guid, siteguid, title, description) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e6001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', 'Taxable', 'Goods with VAT'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e6002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', 'Not taxable', 'Goods without VAT');
+
+-- Past sales of the store module, so the sales summary has rows from the start.
+insert into mp_commercereport (rowguid, siteguid, moduleguid, moduletitle, orderguid, userguid, username, useremail, itemname, quantity, subtotal, orderdateutc) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e7001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e2001', 'Store', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e8001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e4002', 'Customer', 'customer@estore.example', 'Sample order', 2, 300000, '2026-10-05 10:00'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e7002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e2001', 'Store', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e8002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e4002', 'Customer', 'customer@estore.example', 'Sample order', 1, 150000, '2026-11-12 15:30');
