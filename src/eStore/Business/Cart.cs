@@ -10,7 +10,7 @@ namespace eStore.Business
             + " from ud_eStoreCartProduct i join ud_eStoreProduct p on p.guid = i.productguid where i.cartguid = @cart), 0)"
             + " where cartguid = @cart";
 
-        internal Cart(Guid cartGuid)
+        public Cart(Guid cartGuid)
         {
             CartGuid = cartGuid;
         }

@@ -17,9 +17,11 @@ namespace eStore.Business
     /// </summary>
     internal static class Db
     {
+        private static readonly string ConnectionString = ConfigurationManager.ConnectionStrings["eStore"].ConnectionString;
+
         private static NpgsqlConnection Open()
         {
-            var connection = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["eStore"].ConnectionString);
+            var connection = new NpgsqlConnection(ConnectionString);
             connection.Open();
             return connection;
         }
