@@ -101,7 +101,8 @@ create table ud_eStoreOrder (
   storeguid uuid not null references ud_eStoreStore(guid) on delete cascade,
   userguid uuid not null,
   completed timestamp not null default now(),
-  statusguid uuid,
+  -- received (OrderStatus.OrderStatusReceivedGuid) unless set
+  statusguid uuid default '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5002',
   subtotal numeric not null default 0,
   discount numeric not null default 0,
   shippingtotal numeric not null default 0,
