@@ -182,12 +182,9 @@ namespace mojoPortal.Web.UI
     {
     }
 
+    /// <summary>The site has no icon of its own; kept for the master's markup.</summary>
     public class Favicon : Control
     {
-        protected override void Render(HtmlTextWriter writer)
-        {
-            writer.Write("<link rel=\"icon\" href=\"" + SiteUtils.GetSkinBaseUrl() + "favicon.png\" />\n");
-        }
     }
 
     /// <summary>The site has no logo image; kept for the master's markup.</summary>
@@ -213,7 +210,8 @@ namespace mojoPortal.Web.UI
         }
     }
 
-    /// <summary>The site's pages the user may view, as a list of links; hidden when the page suppresses it.</summary>
+    /// <summary>The site's pages the user may view, as a list of links, and the sign-in or sign-out link; hidden
+    /// when the page suppresses it.</summary>
     public class SiteMenu : WebControl
     {
         protected override void Render(HtmlTextWriter writer)
@@ -226,6 +224,9 @@ namespace mojoPortal.Web.UI
                 if (!WebUser.IsAdmin && !WebUser.IsInRoles((string)row["viewroles"])) { continue; }
                 writer.Write("<li><a href=\"" + WebUtils.GetSiteRoot() + (string)row["url"] + "\">" + HttpUtility.HtmlEncode((string)row["pagename"]) + "</a></li>");
             }
+            SiteUser user = SiteUtils.GetCurrentSiteUser();
+            writer.Write(user == null ? "<li class=\"loginlink\"><a href=\"" + WebUtils.GetSiteRoot() + "/Secure/Login.aspx\">Sign in</a></li>"
+                : "<li class=\"loginlink\"><a href=\"" + WebUtils.GetSiteRoot() + "/Secure/Login.aspx?signout=true\">Sign out " + HttpUtility.HtmlEncode(user.Name) + "</a></li>");
             writer.Write("</ul>");
         }
     }

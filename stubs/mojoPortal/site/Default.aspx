@@ -1,0 +1,1 @@
+<%@ Page Language="C#" MasterPageFile="~/App_MasterPages/layout.Master" Inherits="mojoPortal.Web.UI.Pages.CmsPage" %>
