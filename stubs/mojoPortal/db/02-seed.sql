@@ -41,4 +41,105 @@ insert into mp_users (userid, userguid, siteid, name, email, password, roles) va
 insert into mp_friendlyurls (siteid, siteguid, pageguid, friendlyurl, realurl) values
  (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1009', '/store.aspx', '~/Default.aspx?pageid=9'),
  (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1010', '/thanh-toan-qua-ngan-hang.aspx', '~/Default.aspx?pageid=10'),
- (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1011', '/thanh-toan-tai-van-phong-cong-ty.aspx', '~/Default.aspx?pageid=11');
+ (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1011', '/thanh-toan-tai-van-phong-cong-ty.aspx', '~/Default.aspx?pageid=11'),
+ (1, '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e1001', '/', '~/Default.aspx?pageid=1');
+
+insert into mp_geocountries (guid, name, isocode2) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5001', 'Viet Nam', 'VN'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5002', 'United States', 'US');
+update mp_sites set defaultcountryguid = '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5001' where siteid = 1;
+
+insert into mp_taxclasses (guid, siteguid, title, description) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e6001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', 'Taxable', 'Goods with VAT'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e6002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', 'Not taxable', 'Goods without VAT');
+
+-- Past sales of the store module, so the sales summary has rows from the start.
+insert into mp_commercereport (rowguid, siteguid, moduleguid, moduletitle, orderguid, userguid, username, useremail, itemname, quantity, subtotal, orderdateutc) values
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e7001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e2001', 'Store', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e8001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e4002', 'Customer', 'customer@estore.example', 'Sample order', 2, 300000, '2026-10-05 10:00'),
+ ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e7002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e2001', 'Store', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e8002', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e4002', 'Customer', 'customer@estore.example', 'Sample order', 1, 150000, '2026-11-12 15:30');
+
+-- The store and loader modules' settings, at the values the plug-in uses when a key is missing.
+insert into mp_modulesettings (moduleid, settingname, settingvalue)
+select m, s.name, s.value from unnest(array[1, 8]) as m, (values
+ ('RequireLoginToOrderSetting', 'false'),
+ ('PageSizeSetting', '6'),
+ ('ShowNameSetting', 'false'),
+ ('ShowImageSetting', 'true'),
+ ('ShowPriceSetting', 'true'),
+ ('ShowPriceUSDSetting', 'false'),
+ ('ShowPropertySetting', 'true'),
+ ('ShowPriceLabelSetting', 'true'),
+ ('ShowNameBelowImageSetting', 'false'),
+ ('ShowDetailLinkSetting', 'false'),
+ ('ShowCartLinkSetting', 'false'),
+ ('ShowAddCartLinkSetting', 'true'),
+ ('ShowDescriptionSetting', 'false'),
+ ('DescriptionLengthSetting', '200'),
+ ('ShowSpecialProductsSetting', 'false'),
+ ('ShowDonationProductsSetting', 'false'),
+ ('ShowMostViewSetting', 'false'),
+ ('UseSlideShowSettings', 'false'),
+ ('UseTabSlideSettings', 'false'),
+ ('ShowNewProductsSetting', 'false'),
+ ('ShowPagerSetting', 'false'),
+ ('ShowOnlySpecialProductsSetting', 'false'),
+ ('UseEmailSystemOnlySetting', 'true'),
+ ('ShowBottomPanelSetting', 'true'),
+ ('ShowTopPanelSetting', 'true'),
+ ('ShowLeftPanelSetting', 'true'),
+ ('ShowRightPanelSetting', 'true'),
+ ('ShowCenterPanelSetting', '0'),
+ ('ShowStoreSetting', 'true'),
+ ('ShowProductAdminSetting', 'true'),
+ ('ShowDiscountAdminSetting', 'true'),
+ ('ShowOrderHistorySetting', 'true'),
+ ('ShowBrowseCartSetting', 'true'),
+ ('ShowReportsSetting', 'true'),
+ ('ShowHeaderSpecialProductsSetting', 'false'),
+ ('ShowSpecialProductsCartSetting', 'false'),
+ ('ShowSpecialProductsLinkSetting', 'false'),
+ ('ShowSpecialProductsPriceSetting', 'false'),
+ ('ShowSpecialProductsDescriptionSetting', 'false'),
+ ('ShowSpecialProductsImageSetting', 'false'),
+ ('UseMultiCategories', 'false'),
+ ('PageSizeMode', '4'),
+ ('UseVerticalSetting', 'false'),
+ ('UseRightToLeftSetting', 'false'),
+ ('StartSetting', '1'),
+ ('OffsetSetting', '1'),
+ ('SizeSetting', '0'),
+ ('ScrollItemSetting', '1'),
+ ('AnimationSetting', '200'),
+ ('AutoSetting', '0'),
+ ('ColorBoxUseSlideshow', 'false'),
+ ('ColorBoxSlideShowAuto', 'true'),
+ ('ShowPointDiscountSetting', 'false'),
+ ('EnableContentRatingInProductListSetting', 'false'),
+ ('EnableRatingCommentsSetting', 'false'),
+ ('ShowLastestFirstSetting', 'false'),
+ ('ShowLabel', 'true'),
+ ('ShowPanelComputerWorld', 'true'),
+ ('ShowPanelMore', 'true'),
+ ('UsePointSystem', 'false'),
+ ('UseTaxSystemSetting', 'false'),
+ ('IndexProductsSetting', 'false'),
+ ('UseMobileSetting', 'false'),
+ ('TransporterSetting', 'false'),
+ ('LoadByCategorySetting', 'false'),
+ ('AllEstoreLinkSetting', ''),
+ ('CustomCssClassSetting', ''),
+ ('Step1TextSetting', ''),
+ ('Step2TextSetting', ''),
+ ('Step3TextSetting', ''),
+ ('MainCompanySetting', ''),
+ ('ViewAllLinkSetting', ''),
+ ('ViewAllLinkTextSetting', ''),
+ ('SlideShowCssSettings', 'tango'),
+ ('ColorBoxTransition', 'elastic'),
+ ('ColorBoxTransitionSpeed', '350'),
+ ('ColorBoxOpacity', '.7'),
+ ('EasingSetting', ''),
+ ('WrapSetting', 'circular'),
+ ('ColorBoxSlideshowSpeed', '3500'),
+ ('eStoreLoadByCategorySettings', '')
+) as s(name, value);
