@@ -25,9 +25,10 @@ namespace mojoPortal.Net
     /// <summary>The SMTP server from web.config's system.net/mailSettings/smtp.</summary>
     public class SmtpSettings
     {
+        private readonly SmtpSection section = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+
         internal SmtpSettings()
         {
-            SmtpSection section = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
             SmtpNetworkElement network = section == null ? null : section.Network;
             Server = network == null || string.IsNullOrEmpty(network.Host) ? "localhost" : network.Host;
             Port = network == null || network.Port <= 0 ? 25 : network.Port;
@@ -41,6 +42,20 @@ namespace mojoPortal.Net
         public bool RequiresAuthentication { get; private set; }
         public string User { get; private set; }
         public string Password { get; private set; }
+
+        /// <summary>A client set up from the section, its delivery method and pickup folder included (Mono's
+        /// SmtpClient does not read them itself).</summary>
+        internal SmtpClient CreateClient()
+        {
+            SmtpClient client = new SmtpClient(Server, Port);
+            if (section != null)
+            {
+                client.DeliveryMethod = section.DeliveryMethod;
+                client.PickupDirectoryLocation = section.SpecifiedPickupDirectory.PickupDirectoryLocation;
+            }
+            if (RequiresAuthentication) { client.Credentials = new NetworkCredential(User, Password); }
+            return client;
+        }
     }
 }
 
@@ -89,7 +104,7 @@ namespace mojoPortal.Web
         {
             Encoding encoding = string.IsNullOrEmpty(PreferredEncoding) ? Encoding.UTF8 : Encoding.GetEncoding(PreferredEncoding);
             using (MailMessage mail = new MailMessage())
-            using (SmtpClient smtp = new SmtpClient())
+            using (SmtpClient smtp = smtpSettings.CreateClient())
             {
                 mail.From = new MailAddress(EmailFrom, EmailFromAlias ?? string.Empty, encoding);
                 foreach (string to in (EmailTo ?? string.Empty).Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries)) { mail.To.Add(to.Trim()); }
@@ -99,7 +114,6 @@ namespace mojoPortal.Web
                 mail.BodyEncoding = encoding;
                 mail.IsBodyHtml = !string.IsNullOrEmpty(HtmlBody);
                 mail.Body = mail.IsBodyHtml ? HtmlBody : TextBody;
-                if (smtpSettings.RequiresAuthentication) { smtp.Credentials = new NetworkCredential(smtpSettings.User, smtpSettings.Password); }
                 smtp.Send(mail);
             }
         }
