@@ -1,4 +1,3 @@
-using System.Net.Http;
 using Xunit;
 
 namespace eStore.Tests
@@ -6,13 +5,11 @@ namespace eStore.Tests
     public class SiteTests
     {
         [Fact]
-        public void SiteAnswers()
+        public void SignedInUserSeesTheSiteWithASignOutLink()
         {
-            using (var client = new HttpClient())
-            {
-                var response = client.GetAsync(Site.Url("/")).Result;
-                Assert.True((int)response.StatusCode < 500);
-            }
+            WebPage home = Browser.Customer().Get("/");
+            Assert.Contains("eStore demo", home.Html);
+            Assert.Contains("signout=true", home.Html);
         }
     }
 }
