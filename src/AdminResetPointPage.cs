@@ -39,8 +39,13 @@ namespace eStore.UI
 
         private void btnResetPoint_Click(object sender, EventArgs e)
         {
-            
-
+            if (!WebUser.IsAdmin)
+            {
+                SiteUtils.RedirectToAccessDeniedPage();
+                return;
+            }
+            new eStoreDB().PointResetAll();
+            WebUtils.SetupRedirect(this, Request.RawUrl);
         }
 
         private void AdminResetPointPage_Load(object sender, EventArgs e)

@@ -183,9 +183,9 @@ namespace eStore.UI
             // fall through and do nothing.
             if (e.CommandName.Equals("Insert"))
             {
-                //Find TextBoxes in FooterView
-                var numberTb = gvbanklist.FooterRow.FindControl("txtAccountNumberFooter") as TextBox;
-                var bankTb = gvbanklist.FooterRow.FindControl("txtBankFooter") as TextBox;
+                //Find TextBoxes in FooterView (or in the empty-data row, as the grid shows no footer when empty)
+                var numberTb = ((Control)e.CommandSource).NamingContainer.FindControl("txtAccountNumberFooter") as TextBox;
+                var bankTb = ((Control)e.CommandSource).NamingContainer.FindControl("txtBankFooter") as TextBox;
                 //Call Method to Insert into DB
 
                 repository.InsertBankList(numberTb.Text, bankTb.Text);

@@ -137,8 +137,8 @@ namespace eStore.UI
                 return;
             }
 
-            // a signed in user may only view his own orders
-            if ((siteUser != null)&&(order.UserGuid != siteUser.UserGuid))
+            // a signed in user may only view his own orders; admins view any
+            if ((siteUser != null)&&(order.UserGuid != siteUser.UserGuid)&&(!WebUser.IsAdmin))
             {
                 SiteUtils.RedirectToAccessDeniedPage();
                 return;
@@ -271,7 +271,7 @@ namespace eStore.UI
             if ((siteUser == null)&&(!config.UseEmailSystemOnlySetting)) return;
             if (siteUser != null)
             {
-                if (siteUser.UserGuid != order.UserGuid) return;
+                if ((siteUser.UserGuid != order.UserGuid)&&(!WebUser.IsAdmin)) return;
             }
 
             pnlCustomer.Visible = true;

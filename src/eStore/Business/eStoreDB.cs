@@ -277,6 +277,12 @@ namespace eStore.Business
                 + " on conflict (userid) do update set point = excluded.point", "user", userId, "point", point);
         }
 
+        /// <summary>Sets every customer's points to zero.</summary>
+        public void PointResetAll()
+        {
+            Db.Execute("update ud_eStorePoint set point = 0");
+        }
+
         public List<ud_eStorePointDiscount> PointDiscountGetAll()
         {
             return Db.Query<ud_eStorePointDiscount>("select * from ud_eStorePointDiscount order by pointmin");

@@ -1,0 +1,7 @@
+namespace eStore.UI.Controls
+{
+    public partial class OrderStatusSetting
+    {
+        protected global::System.Web.UI.WebControls.DropDownList ddlStatus;
+    }
+}
