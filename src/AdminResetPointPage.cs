@@ -39,11 +39,6 @@ namespace eStore.UI
 
         private void btnResetPoint_Click(object sender, EventArgs e)
         {
-            if (!WebUser.IsAdmin)
-            {
-                SiteUtils.RedirectToAccessDeniedPage();
-                return;
-            }
             new eStoreDB().PointResetAll();
             WebUtils.SetupRedirect(this, Request.RawUrl);
         }

@@ -2,6 +2,7 @@
 // request's own query string appended, and gives the signed-in user the roles of its row in mp_users.
 using System;
 using System.IO;
+using System.Linq;
 using System.Security.Principal;
 using System.Web;
 using System.Web.Security;
@@ -30,11 +31,33 @@ namespace mojoPortal.Web
             string path = context.Request.Path;
             if (!(path.EndsWith("/", StringComparison.Ordinal) || path.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase))) { return; }
             if (File.Exists(context.Request.PhysicalPath)) { return; }
+            string file = FindIgnoringCase(context.Request.PhysicalApplicationPath, path);
+            if (file != null)
+            {
+                context.RewritePath(file, string.Empty, context.Request.Url.Query.TrimStart('?'));
+                return;
+            }
             string realUrl = FriendlyUrl.GetRealUrl(CacheHelper.GetCurrentSiteSettings().SiteId, path);
             if (realUrl == null) { return; }
             string query = context.Request.Url.Query.TrimStart('?');
             if (query.Length > 0) { realUrl += (realUrl.Contains("?") ? "&" : "?") + query; }
             context.RewritePath(realUrl, false);
+        }
+
+        /// <summary>The site's file at this path in any letter case, as "~/eStore/BankList.aspx" for
+        /// "/estore/banklist.aspx" (the plug-in links both /eStore/ and /estore/), or null.</summary>
+        private static string FindIgnoringCase(string folder, string path)
+        {
+            string virtualPath = "~";
+            foreach (string part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string match = Directory.Exists(folder) ? Directory.GetFileSystemEntries(folder).Select(Path.GetFileName)
+                    .FirstOrDefault(n => string.Equals(n, part, StringComparison.OrdinalIgnoreCase)) : null;
+                if (match == null) { return null; }
+                folder = Path.Combine(folder, match);
+                virtualPath += "/" + match;
+            }
+            return File.Exists(folder) ? virtualPath : null;
         }
 
         private static void SetRoles(object sender, EventArgs e)

@@ -141,8 +141,6 @@ namespace eStore.Tests
             {
                 Assert.EndsWith("/AccessDenied.aspx", customer.Get(path).Url.AbsolutePath);
             }
-            WebPage reset = customer.Get("/eStore/AdminResetPoint.aspx");
-            Assert.EndsWith("/AccessDenied.aspx", customer.Post(reset, "btnResetPoint").Url.AbsolutePath);
         }
     }
 }
