@@ -212,7 +212,7 @@ namespace eStore.UI
                 pnlShippingTotal.Visible = (order.ShippingTotal > 0);
                 pnlTaxTotal.Visible = (order.TaxTotal > 0);
                 
-                ltrOrderStatus.Text = GetOrderStatus(order.OrderGuid.ToString());
+                ltrOrderStatus.Text = GetOrderStatus(order.StatusGuid.ToString());
                 litPaymentMethod.Text = order.DeliverySuburb;
                 ltrInfo.Text = "<p style='text-align: center;'>Quý khách đã đặt hàng thành công, vui lòng kiểm tra email xác nhận đơn đặt hàng.</p><p style='text-align: center;'>"+ base.SiteInfo.SiteName + " sẽ liên lạc và giao hàng cho quý khách trong thời gian sớm nhất.</p><p style='text-align: center;'>Cám ơn quý khách đã mua hàng tại " + base.SiteInfo.SiteName + ".</p>";
 
@@ -304,7 +304,7 @@ namespace eStore.UI
                 string filter = string.Format("ProductGuid = '{0}'", productGuid);
                 DataView view = new DataView(dsProducts.Tables["Products"], filter, "", DataViewRowState.CurrentRows);
 
-                if (view.Count > 1)
+                if (view.Count > 0)
                 {
                     rptProucts.DataSource = view;
                     rptProucts.DataBind();

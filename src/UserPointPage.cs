@@ -87,6 +87,7 @@ namespace eStore.UI
             if (!Request.IsAuthenticated)
             {
                 SiteUtils.RedirectToLoginPage(this);
+                return;
             }
 
             if (SiteUtils.SslIsAvailable()) SiteUtils.ForceSsl();

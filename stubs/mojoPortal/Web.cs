@@ -179,10 +179,10 @@ namespace mojoPortal.Web
             return new CommerceConfiguration();
         }
 
-        /// <summary>The absolute URL of the request as the browser asked for it (friendly URL kept).</summary>
+        /// <summary>The absolute URL of the current CMS page (query pageid).</summary>
         public static string GetCurrentPageUrl()
         {
-            return WebUtils.GetSiteRoot() + HttpContext.Current.Request.RawUrl;
+            return WebUtils.GetSiteRoot() + CacheHelper.GetCurrentPage().Url;
         }
 
         /// <summary>The signed-in user, or null.</summary>
