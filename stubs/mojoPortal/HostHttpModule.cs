@@ -34,7 +34,7 @@ namespace mojoPortal.Web
             string file = FindIgnoringCase(context.Request.PhysicalApplicationPath, path);
             if (file != null)
             {
-                context.RewritePath(file, string.Empty, context.Request.Url.Query.TrimStart('?'));
+                context.RewritePath(file + context.Request.Url.Query, false);
                 return;
             }
             string realUrl = FriendlyUrl.GetRealUrl(CacheHelper.GetCurrentSiteSettings().SiteId, path);
