@@ -145,6 +145,12 @@ namespace mojoPortal.Web.UI
             return "{ " + string.Join(", ", o) + " }";
         }
 
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            Page.ClientScript.RegisterClientScriptInclude(typeof(Carousel), "jcarousel", "/ClientScript/jcarousel/jquery.jcarousel.js");
+        }
+
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
