@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="false" Inherits="eStore.UI.SearchFilterCategory" %>
+<input type="hidden" id="hiddenInput" runat="server" />
+<asp:Panel ID="pnlProperty" runat="server" CssClass="filterproperty" />
