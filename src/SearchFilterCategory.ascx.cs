@@ -142,7 +142,7 @@ namespace eStore.UI
                                 "if(strarrproperty.indexOf(property) == -1){" +
                                     "if(strarrproperty != ''){strarrproperty += '|';}strarrproperty += property;" +
                                 "}" +
-                                "hiddenField.attr('strarrproperty', $(this).attr('property'));" +
+                                "hiddenField.attr('strarrproperty', strarrproperty);" +
                                 "PopulateProductListFromHiddenField(hiddenField);" +
                                 "BindBreadcrumbFromHiddenField(hiddenField);" +
                             "}" +
