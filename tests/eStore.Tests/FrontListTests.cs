@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace eStore.Tests
+{
+    /// <summary>The shop front's lists, menu and filter in the running site, on the seeded store page (page 9, module 1).</summary>
+    public class FrontListTests
+    {
+        private const string StorePage = "/store.aspx";
+
+        /// <summary>A method of the web service called as eStore.js calls it (JSON POST); its answer with the JSON escapes undone.</summary>
+        private static string Service(string method, string json)
+        {
+            using (var client = new HttpClient())
+            {
+                var content = new StringContent(json, Encoding.UTF8, "application/json");
+                return Regex.Unescape(Regex.Unescape(client.PostAsync(Site.Url("/eStore.asmx/" + method), content).Result.Content.ReadAsStringAsync().Result));
+            }
+        }
+
+        private static string Products(Guid store, int categoryId, int pageSize, string sort, string property)
+        {
+            return Service("GeteStoreProduct", "{\"storeGuid\":\"" + store + "\",\"categoryId\":" + categoryId + ",\"pageId\":9,\"moduleId\":1,"
+                + "\"pageNumber\":1,\"pageSize\":" + pageSize + ",\"sortValue\":\"" + sort + "\",\"strArrProperty\":\"" + property + "\","
+                + "\"isSpecial\":false,\"isDonation\":false}");
+        }
+
+        [Fact]
+        public void StoreModuleLoadsItsListAndTheServiceReturnsAPageOfTheStoresProducts()
+        {
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", new Browser().Get(StorePage).Html);
+            var (store, module) = Db.Store();
+            int cat = Db.Category(module, "c");
+            Db.Product(store, cat, "pa", 20);
+            Db.Product(store, cat, "pb", 10);
+            Db.Product(store, cat, "pc", 30);
+
+            string answer = Products(store, -1, 2, "priceasc", "");
+
+            Assert.Contains("\"Text\":\"3\"", answer);
+            Assert.Matches(">pb<.*>pa<", answer);
+            Assert.DoesNotContain(">pc<", answer);
+            Assert.Contains("\"Text\":\"0\"", Products(Db.Store().store, -1, 6, "", ""));
+        }
+
+        [Fact]
+        public void ClosedStoreShowsItsMessageInsteadOfTheList()
+        {
+            string message = Db.Unique("closed");
+            Db.Scalar("update ud_eStoreStore set isclosed = true, closedmessage = @m where guid = @g", "m", message, "g", Db.StoreGuid);
+            try
+            {
+                string html = new Browser().Get(StorePage).Html;
+                Assert.Contains(message, html);
+                Assert.DoesNotContain("class=\"productlist\"", html);
+            }
+            finally
+            {
+                Db.Scalar("update ud_eStoreStore set isclosed = false, closedmessage = '' where guid = @g", "g", Db.StoreGuid);
+            }
+        }
+
+        [Fact]
+        public void CategoryPageShowsTheCategoryItsListAndBreadcrumb()
+        {
+            string name = Db.Unique("cat");
+            int cat = Db.Category(1, name);
+
+            string html = new Browser().Get("/eStore/ProductList.aspx?pageid=9&mid=1&catid=" + cat).Html;
+
+            Assert.Contains("<span>" + name + "</span>", html);
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '" + cat + "', '9', '1'", html);
+            Assert.Contains(">" + name + "</a>", Service("BindBreadcrumb", "{\"pageId\":9,\"moduleId\":1,\"categoryId\":" + cat + ",\"strArrProperty\":\"\"}"));
+        }
+
+        [Fact]
+        public void MenuListsTheStoresCategoriesWithTheirChildren()
+        {
+            string root = Db.Unique("root"), child = Db.Unique("child");
+            int rootId = Db.Category(1, root);
+            int childId = Db.Category(1, child, rootId);
+
+            string html = new Browser().Get(StorePage).Html;
+
+            Assert.Contains("catid=" + rootId + "' catid='" + rootId + "'>" + root, html);
+            Assert.Matches(">" + root + " </a></span><ul><li><span><a href='[^']*catid=" + childId + "'", html);
+        }
+
+        [Fact]
+        public void FilterListsTheCategorysValuesAndNarrowsTheListByOne()
+        {
+            int cat = Db.Category(1, Db.Unique("cat"));
+            Guid color = Db.Property(1, cat, "Color", "issearchable", true);
+            string red = Db.Unique("red"), blue = Db.Unique("blue");
+            Db.Value(1, Db.Product(Db.StoreGuid, cat, red, 10), color, "Red");
+            Db.Value(1, Db.Product(Db.StoreGuid, cat, blue, 10), color, "Blue");
+
+            Assert.Contains("hiddenfiltervalue", new Browser().Get("/eStore/ProductList.aspx?pageid=9&mid=1&catid=" + cat).Html);
+            Assert.Contains("hideme efilter", new Browser().Get(StorePage).Html);
+            string box = Service("BindFilterCategory", "{\"storeGuid\":\"" + Db.StoreGuid + "\",\"pageId\":9,\"moduleId\":1,\"categoryId\":" + cat
+                + ",\"strArrProperty\":\"\"}");
+            Assert.Contains("property='" + color + "|Red'>Red</a> <span class='count'>(1)", box);
+            Assert.Contains(">Blue</a>", box);
+            string list = Products(Db.StoreGuid, cat, 6, "", color + "|Red");
+            Assert.Contains("\"Text\":\"1\"", list);
+            Assert.Contains(">" + red + "<", list);
+            Assert.DoesNotContain(blue, list);
+        }
+
+        [Fact]
+        public void ServerSideListPageListsAndSortsTheCategorysProducts()
+        {
+            int cat = Db.Category(1, Db.Unique("cat"));
+            string a = Db.Unique("a"), b = Db.Unique("b");
+            Db.Product(Db.StoreGuid, cat, a, 10);
+            Db.Product(Db.StoreGuid, cat, b, 20);
+            var browser = new Browser();
+
+            WebPage page = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + cat);
+            Assert.Matches(">" + a + "<.*>" + b + "<", page.Html.Replace("\n", " "));
+            Assert.Contains("<span class='value'>2</span>", page.Html);
+            page = browser.PostBack(page, "ddlSort", "", new Dictionary<string, string> { { "ddlSort", "pricedesc" } });
+            Assert.Matches(">" + b + "<.*>" + a + "<", page.Html.Replace("\n", " "));
+
+            string empty = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + Db.Category(1, "empty")).Html;
+            Assert.Contains("No products found.", empty);
+        }
+
+        [Fact]
+        public void LoaderModuleOnTheHomePageLoadsTheSelectedStoresList()
+        {
+            string html = new Browser().Get("/").Html;
+
+            Assert.Contains("class=\"estoreloader ", html);
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1'", html);
+        }
+    }
+}
