@@ -784,6 +784,8 @@ namespace eStore.UI
 
         private void SetupScript()
         {
+            if (product == null) return;
+
             var script = new StringBuilder();
             script.Append("<script type='text/javascript'>");
             script.Append("function visibleoutcallbackBeforeAnimation(carousel, item, idx, state) {");
@@ -803,7 +805,7 @@ namespace eStore.UI
 
             script.Append("$(document).ready(function(){");
             // All description tabs start hidden; the click handler below shows the one whose id is
-            // in the link's rel attribute.
+            // in the link's href.
             script.Append("$('.estoredetail .description .tabcontent > div').css('display', 'none');");
 
             // The enlarge dialog is wired only when the product has a main image.
@@ -832,7 +834,7 @@ namespace eStore.UI
 
             script.Append("$('.estoredetail .description li a').click(function(){");
             script.Append("$('.estoredetail .description .tabcontent > div').css('display', 'none');");
-            script.Append("var divId = $(this).attr('rel');");
+            script.Append("var divId = $(this).attr('href').substring(1);");
             script.Append("$('.estoredetail .description .tabcontent > #' + divId + '').css('display', 'block'); return false;");
             script.Append("});");
 
