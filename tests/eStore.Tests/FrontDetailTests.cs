@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace eStore.Tests
+{
+    /// <summary>Search, product detail, e-mail to a friend, recently viewed and tags, on the seeded store (module 1, page 9).</summary>
+    public class FrontDetailTests
+    {
+        /// <summary>A product of the seeded store reached through its friendly URL "/{name}.aspx".</summary>
+        private static Guid Product(string name, decimal price, int categoryId = 0, params object[] columnValues)
+        {
+            Guid product = Db.Product(Db.StoreGuid, categoryId, name, price, columnValues);
+            Db.Insert("mp_friendlyurls", "urlid", "siteid", 1, "siteguid", Db.SiteGuid, "friendlyurl", "/" + name + ".aspx",
+                "realurl", "~/eStore/ProductDetail.aspx?pageid=9&mid=1&Product=" + product);
+            return product;
+        }
+
+        [Fact]
+        public void SearchBoxFindsProductsByKeywordAndPriceBand()
+        {
+            string key = Db.Unique("kw");
+            Product(key + "cheap", 50000);
+            Product(key + "dear", 300000);
+            var browser = new Browser();
+
+            WebPage result = browser.Post(browser.Get("/store.aspx"), "btnSearch",
+                new Dictionary<string, string> { { "txtKeySearch", key }, { "ddlProductCost", "2" } });
+
+            Assert.Equal("/eStoreLoader/SearchResult.aspx", result.Url.AbsolutePath);
+            Assert.Contains(key + "dear", result.Html);
+            Assert.DoesNotContain(key + "cheap", result.Html);
+        }
+
+        [Fact]
+        public void SearchWithoutMatchSaysSoAndThePromptIsNotSearchedFor()
+        {
+            string key = Db.Unique("none");
+            Product(Db.Unique("any"), 10);
+            var browser = new Browser();
+
+            WebPage none = browser.Get("/eStoreLoader/SearchResult.aspx?pageid=9&mid=1&key=" + key + "&sct=-1&sp=-1&ep=-1");
+            Assert.Contains("No results found.", none.Html);
+
+            WebPage all = browser.Post(none, "mainContent$btnSearch", new Dictionary<string, string> { { "txtSearchInput", "Enter search words" } });
+            Assert.Contains("&key=&", all.Url.Query);
+            Assert.DoesNotContain("No results found.", all.Html);
+        }
+
+        [Fact]
+        public void DetailShowsNamePriceCategoryPropertiesAndSimilarProducts()
+        {
+            string category = Db.Unique("cat"), name = Db.Unique("detail");
+            int cat = Db.Category(1, category);
+            Guid colour = Db.Property(1, cat, Db.Unique("colour"), "position", "Top Left");
+            Guid weight = Db.Property(1, cat, Db.Unique("weight"), "position", "Center", "unit", "kg");
+            Guid product = Product(name, 259000, cat);
+            Db.Value(1, product, colour, "Midnight blue");
+            Db.Value(1, product, weight, "1.25");
+            string similar = Db.Unique("similar");
+            Product(similar, 1, cat);
+
+            WebPage page = new Browser().Get("/" + name + ".aspx");
+
+            Assert.Contains("productname\">" + name + "<", page.Html);
+            Assert.Contains("$259,000.00", page.Html);
+            Assert.Contains(category, page.Html);
+            Assert.Contains("Midnight blue", page.Html);
+            Assert.Contains("1.25</span><span", page.Html);
+            Assert.Contains(similar + "</a>", page.Html);
+            Assert.Equal(1, Db.Scalar("select viewcount from ud_eStoreProduct where guid = @g", "g", product));
+        }
+
+        [Fact]
+        public void DetailWithoutProductShowsNoProduct()
+        {
+            WebPage page = new Browser().Get("/eStore/ProductDetail.aspx?pageid=9&mid=1");
+
+            Assert.Equal(System.Net.HttpStatusCode.OK, page.Status);
+            Assert.DoesNotContain("CartAdd.aspx", page.Html);
+        }
+
+        [Fact]
+        public void SignedInShopperMailsAProductToFriends()
+        {
+            string name = Db.Unique("mailed"), note = Db.Unique("note");
+            Guid product = Product(name, 1000);
+            string path = "/eStore/EmailToFriend.aspx?pageid=9&mid=1&g=" + product;
+            Assert.Equal("/Secure/Login.aspx", new Browser().Get(path).Url.AbsolutePath);
+            var browser = Browser.Customer();
+
+            WebPage sent = browser.Post(browser.Get(path), "btnSendNow",
+                new Dictionary<string, string> { { "txtEmailTo", "one@friend.example;two@friend.example" }, { "txtMessage", note } });
+
+            Assert.EndsWith("&s=c", sent.Url.Query);
+            string mail = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../site/mail"));
+            // The pickup files hold the HTML body in base64.
+            var mails = Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(m => m.Contains("@friend.example"))
+                .Select(m => m + Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(m.Substring(m.IndexOf("base64") + 6), "\\s", ""))))
+                .Where(m => m.Contains(note)).ToList();
+            Assert.Equal(2, mails.Count);
+            Assert.All(mails, m => Assert.Contains(name, m));
+        }
+
+        [Fact]
+        public void RecentlyViewedListShowsTheProductsWhoseDetailWasSeen()
+        {
+            string name = Db.Unique("recent");
+            Product(name, 1000);
+            var browser = new Browser();
+
+            browser.Get("/" + name + ".aspx");
+
+            string html = browser.Get("/store.aspx").Html;
+            int recent = html.IndexOf("productrecently");
+            Assert.Contains("'>" + name + "</a>", html.Substring(recent, html.IndexOf("cleared", recent) - recent));
+        }
+
+        [Fact]
+        public void TagModuleListsTheMostViewedProducts()
+        {
+            string name = Db.Unique("tag");
+            Guid product = Product(name, 1000);
+            Db.Scalar("update ud_eStoreProduct set viewcount = (select max(viewcount) + 1 from ud_eStoreProduct) where guid = @g", "g", product);
+
+            Assert.Matches("tagitem tag\\d+' href='[^']*'>" + name + "</a>", new Browser().Get("/store.aspx").Html);
+        }
+    }
+}
