@@ -101,12 +101,12 @@ namespace mojoPortal.Web.UI
             {
                 if (!selectedValue.Equals(string.Empty))
                 {
-                    // Items are keyed by bare ModuleID, while saved values carry "-pageId". A
-                    // stored "12-5" therefore finds no item, and no prior selection is shown.
-                    ListItem li = ddlModule.Items.FindByValue(selectedValue);
+                    // Items are keyed by bare ModuleID, while saved values carry "-pageId", so a
+                    // stored "12-5" is looked up by its module id part.
+                    ListItem li = ddlModule.Items.FindByValue(selectedValue.Split('-')[0]);
                     if (li != null)
                     {
-                        ddlModule.Items.FindByValue(selectedValue).Selected = true;
+                        li.Selected = true;
                     }
                 }
                 else
