@@ -599,10 +599,10 @@ namespace eStore.UI
         }
 
         /// <summary>
-        /// Has no initializer, so it stays null unless "PriceLabelSetting" is present; callers must
-        /// allow for null here, unlike the other strings, which default to empty.
+        /// Empty unless "PriceLabelSetting" is present, like the other strings, so that callers fall
+        /// back to the resource label.
         /// </summary>
-        private string priceLabelSetting;
+        private string priceLabelSetting = string.Empty;
         public string PriceLabelSetting
         {
             get { return priceLabelSetting; }
