@@ -271,6 +271,7 @@ namespace eStore.UI
             // on moduleId and pageId.
             LoadParams();
             LoadPanels();
+            ((RadCustomCategoryFilter)RadGrid1.MasterTableView.Columns[2]).ModuleID = moduleId;
             base.OnInit(e);
             this.Load += new System.EventHandler(this.Page_Load);
             RadGrid1.ItemCommand += new Telerik.Web.UI.GridCommandEventHandler(RadGrid1_ItemCommand);
