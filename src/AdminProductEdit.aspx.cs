@@ -631,9 +631,6 @@ namespace eStore.UI
                     divImage.Visible = false;
                 }
             }
-
-            //alway active
-            chkIsVisible.Checked = true;
         }
 
         private void SetupScript()
@@ -771,9 +768,7 @@ namespace eStore.UI
 
                 txtName.Text = product.Name;
 
-                // The "0" format drops decimals, so a stored 12.50 shows as 13 and is saved as 13
-                // next time.
-                txtPrice.Text = product.Price.ToString("0");
+                txtPrice.Text = product.Price.ToString("0.##");
 
                 edDescription.Text = product.Description;
 
