@@ -107,7 +107,8 @@ namespace eStore.UI
             // Only a boxed int passes this unboxing. Any other type, DBNull included, throws
             // InvalidCastException.
             int id = (int)categoryID;
-            return repository.GeteStoreCategoryByCatID(id).Name;
+            ud_eStoreCategory category = repository.GeteStoreCategoryByCatID(id);
+            return category == null ? string.Empty : category.Name;
         }
 
         public string FormatBoolValue(object boolvalue)

@@ -23,8 +23,8 @@
             <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductName %>"><ItemTemplate><%# Server.HtmlEncode((string)Eval("Name")) %></ItemTemplate></telerik:GridTemplateColumn>
             <estore:RadCustomCategoryFilter HeaderText="<%$ Resources:eStoreResources, ProductCategory %>" DataField="CategoryID"><ItemTemplate><%# GetCategoryName(Eval("CategoryID")) %></ItemTemplate></estore:RadCustomCategoryFilter>
             <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductPrice %>"><ItemTemplate><%# Eval("Price") %></ItemTemplate></telerik:GridTemplateColumn>
-            <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductIsVisibleLabel %>"><ItemTemplate><asp:LinkButton runat="server" CommandName="ToggleVisible" CommandArgument='<%# Eval("Guid") %>' Text='<%# FormatBoolValue(Eval("IsVisible")) %>' /></ItemTemplate></telerik:GridTemplateColumn>
-            <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductIsSpecialLabel %>"><ItemTemplate><asp:LinkButton runat="server" CommandName="ToggleSpecial" CommandArgument='<%# Eval("Guid") %>' Text='<%# FormatBoolValue(Eval("IsSpecial")) %>' /></ItemTemplate></telerik:GridTemplateColumn>
+            <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductIsVisibleLabel %>"><ItemTemplate><asp:LinkButton ID="lnkVisible" runat="server" CommandName="ToggleVisible" CommandArgument='<%# Eval("Guid") %>' Text='<%# FormatBoolValue(Eval("IsVisible")) %>' /></ItemTemplate></telerik:GridTemplateColumn>
+            <telerik:GridTemplateColumn HeaderText="<%$ Resources:eStoreResources, ProductIsSpecialLabel %>"><ItemTemplate><asp:LinkButton ID="lnkSpecial" runat="server" CommandName="ToggleSpecial" CommandArgument='<%# Eval("Guid") %>' Text='<%# FormatBoolValue(Eval("IsSpecial")) %>' /></ItemTemplate></telerik:GridTemplateColumn>
         </Columns>
     </MasterTableView>
 </telerik:RadGrid>

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace eStore.Tests
+{
+    /// <summary>The catalogue admin pages of the seeded store (module 1 on page 9), signed in as the admin.</summary>
+    public class AdminCatalogTests
+    {
+        private const string Query = "?pageid=9&mid=1";
+
+        [Fact]
+        public void AdminCreatesACategoryAndItsProperty()
+        {
+            Browser admin = Browser.Admin();
+            string name = Db.Unique("cat"), property = Db.Unique("prop");
+            WebPage page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtCategoryOrderNumber", "4" } });
+            int id = (int)Db.Scalar("select categoryid from ud_eStoreCategory where moduleid = 1 and name = @n", "n", name);
+
+            page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query + "&catid=" + id);
+            admin.Post(page, "btnSaveProperty", new Dictionary<string, string> { { "txtProperty", property }, { "txtUnit", "cm" },
+                { "ddlPropertyType", "ComboBox" }, { "ddlPropertyPosition", "Top Right" }, { "txtPropertyDef", "S|M" } });
+            Assert.Equal("ComboBox Top Right S|M cm", Db.Scalar("select propertytype || ' ' || position || ' ' || propertydef || ' ' || unit"
+                + " from ud_eStoreProperty where categoryid = @c and property = @p", "c", id, "p", property));
+        }
+
+        [Fact]
+        public void AdminCreatesAProductWithImageAndPropertyValueThenEditsIt()
+        {
+            string name = Db.Unique("prod"), image = Path.Combine(Path.GetTempPath(), name + ".png");
+            File.WriteAllBytes(image, Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+            int category = Db.Category(1, Db.Unique("cat"));
+            Guid property = Db.Property(1, category, "Size");
+            string value = "txt" + property;
+            Browser admin = Browser.Admin();
+            WebPage page = admin.PostBack(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "lbCategory", "",
+                new Dictionary<string, string> { { "lbCategory", category.ToString() } });
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtPrice", "12.5" }, { value, "7" } },
+                new Dictionary<string, string> { { "nuImageUrl", image } });
+
+            Guid product = (Guid)Db.Scalar("select guid from ud_eStoreProduct where name = @n", "n", name);
+            string file = (string)Db.Scalar("select imageurl from ud_eStoreProduct where guid = @g", "g", product);
+            string folder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../site/Data/eStoreImages"));
+            Assert.True(File.Exists(Path.Combine(folder, file)));
+            Assert.True(File.Exists(Path.Combine(folder, Path.GetFileNameWithoutExtension(file) + "_t.png")));
+            Assert.Equal("7", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
+
+            page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product);
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "chkIsVisible", "" }, { value, "8" } });
+            Assert.Equal("12.5 false", Db.Scalar("select price || ' ' || isvisible from ud_eStoreProduct where guid = @g", "g", product));
+            Assert.Equal("8", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
+        }
+
+        [Fact]
+        public void ProductGridFiltersByCategoryAndTogglesVisibility()
+        {
+            int shown = Db.Category(1, Db.Unique("cat")), other = Db.Category(1, Db.Unique("cat"));
+            string name = Db.Unique("prod"), otherName = Db.Unique("prod");
+            Guid product = Db.Product(Db.StoreGuid, shown, name, 5m);
+            Db.Product(Db.StoreGuid, other, otherName, 5m);
+            Browser admin = Browser.Admin();
+            WebPage page = admin.PostBack(admin.Get("/eStore/AdminProduct.aspx" + Query), "DropDownList1", "",
+                new Dictionary<string, string> { { "DropDownList1", shown.ToString() } });
+            Assert.Contains(name, page.Html);
+            Assert.DoesNotContain(otherName, page.Html);
+
+            admin.PostBack(page, "lnkVisible");
+            Assert.Equal(false, Db.Scalar("select isvisible from ud_eStoreProduct where guid = @g", "g", product));
+        }
+
+        [Fact]
+        public void DeletedCategoryLeavesItsProductsInTheGrid()
+        {
+            int category = Db.Category(1, Db.Unique("cat"));
+            string name = Db.Unique("prod");
+            Db.Product(Db.StoreGuid, category, name, 5m, "sortrank1", -1000000);
+            Browser admin = Browser.Admin();
+            WebPage page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
+            string delete = page.Name("ibtnDelete");
+            admin.Post(page, null, new Dictionary<string, string> { { "lbCategoryParent", category.ToString() }, { delete + ".x", "1" }, { delete + ".y", "1" } });
+            Assert.Equal(0L, Db.Scalar("select count(*) from ud_eStoreCategory where categoryid = @c", "c", category));
+            Assert.Contains(name, admin.Get("/eStore/AdminProduct.aspx" + Query).Html);
+        }
+
+        [Fact]
+        public void DashboardShowsTheLinksItsSettingsAllow()
+        {
+            Browser admin = Browser.Admin();
+            string html = admin.Get("/eStore/AdminDashboard.aspx" + Query).Html;
+            foreach (string link in new[] { "/eStore/AdminCategoryEdit.aspx", "/eStore/AdminProduct.aspx", "/eStore/AdminPointDiscount.aspx",
+                "/eStore/AdminResetPoint.aspx", "/eStore/AdminOrderHistory.aspx", "/estore/banklist.aspx", "/eStore/AdminSalesSummary.aspx" })
+            {
+                Assert.Contains(link, html);
+            }
+            Assert.Contains("AdminProduct.aspx?pageid=9&amp;mid=1", html);
+
+            const string setting = "update mp_modulesettings set settingvalue = @v where moduleid = 1 and settingname = 'ShowReportsSetting'";
+            Db.Scalar(setting, "v", "false");
+            try
+            {
+                Assert.DoesNotContain("AdminSalesSummary.aspx", admin.Get("/eStore/AdminDashboard.aspx" + Query).Html);
+            }
+            finally
+            {
+                Db.Scalar(setting, "v", "true");
+            }
+        }
+
+        [Fact]
+        public void CustomerIsDeniedTheCatalogueAdminPages()
+        {
+            Browser customer = Browser.Customer();
+            foreach (string page in new[] { "AdminDashboard", "AdminCategoryEdit", "AdminProduct", "AdminProductEdit" })
+            {
+                Assert.EndsWith("/AccessDenied.aspx", customer.Get("/eStore/" + page + ".aspx" + Query).Url.AbsolutePath);
+            }
+        }
+
+        [Fact]
+        public void ProductWithoutANameIsNotSaved()
+        {
+            string marker = Db.Unique("kw");
+            Browser admin = Browser.Admin();
+            WebPage page = admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "btnSave",
+                new Dictionary<string, string> { { "txtName", "" }, { "txtPrice", "5" }, { "txtMetaKeywords", marker } });
+            Assert.Contains("<li>Product name is required.</li>", page.Html);
+            Assert.Equal(0L, Db.Scalar("select count(*) from ud_eStoreProduct where metakeywords = @k", "k", marker));
+        }
+    }
+}
