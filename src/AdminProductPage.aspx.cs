@@ -107,7 +107,8 @@ namespace eStore.UI
             // Only a boxed int passes this unboxing. Any other type, DBNull included, throws
             // InvalidCastException.
             int id = (int)categoryID;
-            return repository.GeteStoreCategoryByCatID(id).Name;
+            ud_eStoreCategory category = repository.GeteStoreCategoryByCatID(id);
+            return category == null ? string.Empty : category.Name;
         }
 
         public string FormatBoolValue(object boolvalue)
@@ -271,6 +272,7 @@ namespace eStore.UI
             // on moduleId and pageId.
             LoadParams();
             LoadPanels();
+            ((RadCustomCategoryFilter)RadGrid1.MasterTableView.Columns[2]).ModuleID = moduleId;
             base.OnInit(e);
             this.Load += new System.EventHandler(this.Page_Load);
             RadGrid1.ItemCommand += new Telerik.Web.UI.GridCommandEventHandler(RadGrid1_ItemCommand);
