@@ -123,6 +123,7 @@ namespace eStore.Tests
         public void ProductWithoutANameIsNotSaved()
         {
             string marker = Db.Unique("kw");
+            Db.Category(1, Db.Unique("cat"));
             Browser admin = Browser.Admin();
             WebPage page = admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "btnSave",
                 new Dictionary<string, string> { { "txtName", "" }, { "txtPrice", "5" }, { "txtMetaKeywords", marker } });

@@ -32,8 +32,9 @@ namespace eStore.Tests
                 new Dictionary<string, string> { { "txtKeySearch", key }, { "ddlProductCost", "2" } });
 
             Assert.Equal("/eStoreLoader/SearchResult.aspx", result.Url.AbsolutePath);
-            Assert.Contains(key + "dear", result.Html);
-            Assert.DoesNotContain(key + "cheap", result.Html);
+            string found = Regex.Match(result.Html, "class=\"searchresult\".*?class=\"pager\"", RegexOptions.Singleline).Value;
+            Assert.Contains(key + "dear", found);
+            Assert.DoesNotContain(key + "cheap", found);
         }
 
         [Fact]

@@ -15,7 +15,8 @@ namespace eStore.Tests
             var (store, module) = Db.Store();
             Guid moduleGuid = Guid.NewGuid();
             string category = Db.Unique("cat");
-            Db.Insert("mp_pages", "pageid", "pageid", module, "pageguid", Guid.NewGuid(), "siteid", 1, "pagename", "Store " + module);
+            Db.Insert("mp_pages", "pageid", "pageid", module, "pageguid", Guid.NewGuid(), "siteid", 1, "pagename", "Store " + module,
+                "sortorder", 100);
             Db.Insert("mp_modules", "moduleid", "moduleid", module, "moduleguid", moduleGuid, "siteid", 1, "featureguid",
                 new Guid("699c9a81-3238-4b6b-840a-771efd8d3b63"), "featurename", "eStore", "moduletitle", "Store " + module,
                 "controlsrc", "~/eStore/Modules/eStoreModule.ascx");
