@@ -53,6 +53,7 @@ namespace eStore.UI
 
         private void btnFeedBack_Click(object sender, EventArgs e)
         {
+            if (!Page.IsValid) { return; }
             CommerceConfiguration commerceConfig = SiteUtils.GetCommerceConfig();
 
             string TransporterSubject = ResourceHelper.GetMessageTemplate(currencyCulture, commerceConfig.DefaultConfirmationEmailSubjectTemplate2);
@@ -69,7 +70,7 @@ namespace eStore.UI
             }
 
             repository.ClearCartProduct(cartguid);
-            Response.Redirect("/estore/thankyou.aspx");
+            Response.Redirect("/eStore/Thankyou.aspx");
         }
 
         public string EngToVNDate(string EngDate)
@@ -89,6 +90,9 @@ namespace eStore.UI
 
                 smtp.Host = smtpSettings.Server;
                 smtp.Port = smtpSettings.Port;
+                System.Net.Configuration.SmtpSection mailSettings = (System.Net.Configuration.SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+                smtp.DeliveryMethod = mailSettings.DeliveryMethod;
+                smtp.PickupDirectoryLocation = mailSettings.SpecifiedPickupDirectory.PickupDirectoryLocation;
                 if (smtpSettings.RequiresAuthentication)
                 {
                     NetworkCredential Credential = new NetworkCredential(smtpSettings.User, smtpSettings.Password, string.Empty);
@@ -218,6 +222,7 @@ namespace eStore.UI
         protected void Page_Load(object sender, EventArgs e)
         {
             LoadSettings();
+            if (IsPostBack) { return; }
 
             PopulateLabels();
 
