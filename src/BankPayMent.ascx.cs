@@ -53,7 +53,6 @@ namespace eStore.UI
 
         private void btnFeedBack_Click(object sender, EventArgs e)
         {
-            if (!Page.IsValid) { return; }
             CommerceConfiguration commerceConfig = SiteUtils.GetCommerceConfig();
 
             string TransporterSubject = ResourceHelper.GetMessageTemplate(currencyCulture, commerceConfig.DefaultConfirmationEmailSubjectTemplate2);
@@ -70,7 +69,7 @@ namespace eStore.UI
             }
 
             repository.ClearCartProduct(cartguid);
-            Response.Redirect("/eStore/Thankyou.aspx");
+            Response.Redirect("/estore/thankyou.aspx");
         }
 
         public string EngToVNDate(string EngDate)

@@ -99,7 +99,7 @@ namespace eStore.UI
                 CurrentPage.PageName + " - " + eStoreResources.ThanhToan);
 
             //back to shopping cart
-            btnBack.PostBackUrl = SiteRoot + "/eStore/Cart.aspx?pageid=" + pageId.ToInvariantString()
+            btnBack.PostBackUrl = SiteRoot + "/eStore/cart.aspx?pageid=" + pageId.ToInvariantString()
                 + "&mid=" + moduleId.ToInvariantString() + "&cart=" + cartguid;
         }
 

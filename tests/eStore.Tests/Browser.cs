@@ -75,6 +75,8 @@ namespace eStore.Tests
         public Browser(bool followRedirects = true)
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = followRedirects });
+            // As Chromium sends it: the site then renders its browser-side checks (validators) too.
+            client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/156.0.0.0 Safari/537.36");
         }
 
         public WebPage Get(string path)

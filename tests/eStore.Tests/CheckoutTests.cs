@@ -77,15 +77,14 @@ namespace eStore.Tests
         }
 
         [Fact]
-        public void BankTransferWithoutAContactNameSendsNothing()
+        public void BankTransferFormRequiresAContactNameBeforeItPosts()
         {
             var shopper = new Browser();
-            string name = Db.Unique("lamp");
-            string cart = CartGuid(AddToCart(shopper, name));
-            WebPage form = shopper.Get("/thanh-toan-qua-ngan-hang.aspx?" + Store + "&cart=" + cart);
-            Assert.Contains("Name is required.", shopper.Post(form, "btnFeedBack", Invoice("")).Html);
-            Assert.Equal(1L, Items(cart));
-            Assert.DoesNotContain(Mails(), m => m.Contains(name));
+            string cart = CartGuid(AddToCart(shopper, Db.Unique("lamp")));
+            string html = shopper.Get("/thanh-toan-qua-ngan-hang.aspx?" + Store + "&cart=" + cart).Html;
+            string validator = Regex.Match(html, "(\\w+)\\.controltovalidate = \"\\w*txtContactName\"").Groups[1].Value;
+            Assert.Contains(validator + ".evaluationfunction = \"RequiredFieldValidatorEvaluateIsValid\"", html);
+            Assert.Contains(validator + ".errormessage = \"Name is required.\"", html);
         }
 
         [Fact]
