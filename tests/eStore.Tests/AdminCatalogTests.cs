@@ -38,7 +38,7 @@ namespace eStore.Tests
             Browser admin = Browser.Admin();
             WebPage page = admin.PostBack(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "lbCategory", "",
                 new Dictionary<string, string> { { "lbCategory", category.ToString() } });
-            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtPrice", "12.5" }, { value, "7" } },
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtPrice", "12,5" }, { value, "7" } },
                 new Dictionary<string, string> { { "nuImageUrl", image } });
 
             Guid product = (Guid)Db.Scalar("select guid from ud_eStoreProduct where name = @n", "n", name);

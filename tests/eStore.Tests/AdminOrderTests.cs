@@ -66,7 +66,7 @@ namespace eStore.Tests
             Guid order = Order(77000m, 0).order;
             WebPage page = Browser.Admin().Get("/eStore/AdminOrderDetail.aspx?pageid=9&mid=1&order=" + order);
             Assert.EndsWith("/eStore/AdminOrderDetail.aspx", page.Url.AbsolutePath);
-            Assert.Contains("$77,000.00", page.Html);
+            Assert.Contains("77.000 ₫", page.Html);
         }
 
         [Fact]
@@ -105,17 +105,17 @@ namespace eStore.Tests
                 Db.Insert("mp_commercereport", "rowguid", "rowguid", Guid.NewGuid(), "siteguid", Db.SiteGuid, "moduleguid", moduleGuid,
                     "moduletitle", module, "orderguid", Guid.NewGuid(), "userguid", user, "username", "Buyer", "useremail", email, "subtotal", amount);
             }
-            var us = new CultureInfo("en-US");
+            var us = new CultureInfo("vi-VN");
             string allTime = ((decimal)Db.Scalar("select sum(subtotal) from mp_commercereport where siteguid = @s", "s", Db.SiteGuid)).ToString("C", us);
             Browser admin = Browser.Admin();
 
             string summary = admin.Get("/eStore/AdminSalesSummary.aspx").Html;
             Assert.Contains(allTime, summary);
-            Assert.Matches("<td>" + module + "</td><td>\\$112\\.34</td>", summary);
-            Assert.Matches("<td>" + email + "</td><td>\\$112\\.34</td>", summary);
+            Assert.Matches("<td>" + module + "</td><td>112 ₫</td>", summary);
+            Assert.Matches("<td>" + email + "</td><td>112 ₫</td>", summary);
             Assert.Contains("<img id=\"ctl00_mainContent_zgSales\"", summary);
 
-            Assert.Matches("<td>" + email + "</td><td>\\$112\\.34</td>", admin.Get("/eStore/AdminSalesCustomerReport.aspx").Html);
+            Assert.Matches("<td>" + email + "</td><td>112 ₫</td>", admin.Get("/eStore/AdminSalesCustomerReport.aspx").Html);
         }
 
         [Fact]

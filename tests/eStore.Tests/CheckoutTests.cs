@@ -28,11 +28,6 @@ namespace eStore.Tests
             return (long)Db.Scalar("select count(*) from ud_eStoreCartProduct where cartguid = @c", "c", Guid.Parse(cart));
         }
 
-        private static IEnumerable<string> Mails()
-        {
-            return Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../site/mail"), "*.eml").Select(File.ReadAllText);
-        }
-
         private static Dictionary<string, string> Invoice(string contactName)
         {
             return new Dictionary<string, string> { { "txtBusinessName", "ACME" }, { "txtTaxCode", "0101" }, { "txtBillAddress", "1 Main St" },
@@ -46,8 +41,8 @@ namespace eStore.Tests
             string name = Db.Unique("lamp");
             WebPage cart = AddToCart(shopper, name);
             Assert.Equal("/eStore/Cart.aspx", cart.Url.AbsolutePath);
-            Assert.Contains("<td>" + name + "</td><td>1</td><td>$150,000.00</td>", cart.Html);
-            Assert.Contains("Subtotal: $150,000.00", cart.Html);
+            Assert.Contains("<td>" + name + "</td><td>1</td><td>150.000 ₫</td>", cart.Html);
+            Assert.Contains("Subtotal: 150.000 ₫", cart.Html);
             Assert.Contains("/eStore/Thanh-toan.aspx?pageid=9&amp;mid=1&amp;cart=" + CartGuid(cart), cart.Html);
             Assert.Contains("View cart (1)", shopper.Get("/store.aspx").Html);
         }
@@ -70,7 +65,7 @@ namespace eStore.Tests
             fields["datDatePayment"] = "12/25/2030";
             WebPage done = shopper.Post(form, "btnFeedBack", fields);
             Assert.Contains("Thank you for your order.", done.Html);
-            string mail = Mails().Single(m => m.Contains(name));
+            string mail = Site.Mails().Single(m => m.Contains(name));
             Assert.Contains("<td>" + bank + "</td>", mail);
             Assert.Contains("25/12/2030", mail);
             Assert.Equal(0L, Items(cart));

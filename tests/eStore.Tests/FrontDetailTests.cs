@@ -68,7 +68,7 @@ namespace eStore.Tests
             WebPage page = new Browser().Get("/" + name + ".aspx");
 
             Assert.Contains("productname\">" + name + "<", page.Html);
-            Assert.Contains("$259,000.00", page.Html);
+            Assert.Contains("259.000 ₫", page.Html);
             Assert.Contains(category, page.Html);
             Assert.Contains("Midnight blue", page.Html);
             Assert.Contains("1.25</span><span", page.Html);
@@ -98,10 +98,7 @@ namespace eStore.Tests
                 new Dictionary<string, string> { { "txtEmailTo", "one@friend.example;two@friend.example" }, { "txtMessage", note } });
 
             Assert.EndsWith("&s=c", sent.Url.Query);
-            string mail = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../site/mail"));
-            // The pickup files hold the HTML body in base64.
-            var mails = Directory.GetFiles(mail, "*.eml").Select(File.ReadAllText).Where(m => m.Contains("@friend.example"))
-                .Select(m => m + Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(m.Substring(m.IndexOf("base64") + 6), "\\s", ""))))
+            var mails = Site.Mails().Where(m => m.Contains("@friend.example"))
                 .Where(m => m.Contains(note)).ToList();
             Assert.Equal(2, mails.Count);
             Assert.All(mails, m => Assert.Contains(name, m));

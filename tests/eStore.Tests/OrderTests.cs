@@ -36,7 +36,7 @@ namespace eStore.Tests
             Db.Insert("ud_eStoreOrderProduct", "orderguid", "orderguid", order, "productguid", product, "name", item, "productprice", 104115, "quantity", 3);
             var browser = Browser.Customer();
             WebPage page = browser.Get("/eStore/OrderDetail.aspx?pageid=9&mid=1&b=lo&orderid=" + order);
-            foreach (string text in new[] { "$312,345.00", "$12,345.00", "$300,000.00", "Status</span>: Ready to fulfill", item, "312,345", "/" + item + ".aspx'>", name, "id=\"NL\"" })
+            foreach (string text in new[] { "312.345 ₫", "12.345 ₫", "300.000 ₫", "Status</span>: Ready to fulfill", item, "312.345", "/" + item + ".aspx'>", name, "id=\"NL\"" })
             {
                 Assert.Contains(text, page.Html);
             }
@@ -72,9 +72,9 @@ namespace eStore.Tests
                 string html = Browser.Customer().Get("/eStore/UserPoint.aspx?pageid=9&mid=1").Html;
                 Assert.Contains("Your points: " + points, html);
                 Assert.Contains("Rank: " + rank, html);
-                Assert.Contains("Discount rate: 7.5%", html);
+                Assert.Contains("Discount rate: 7,5%", html);
                 Assert.Contains("<td>" + Db.Scalar("select rank from ud_eStorePointDiscount order by pointmin limit 1") + "</td>", html);
-                Assert.Contains("<td>Ready to fulfill</td><td>259,999</td><td>25</td>", Regex.Match(html, order + ".*?</tr>", RegexOptions.Singleline).Value);
+                Assert.Contains("<td>Ready to fulfill</td><td>259.999</td><td>25</td>", Regex.Match(html, order + ".*?</tr>", RegexOptions.Singleline).Value);
             }
             finally
             {
