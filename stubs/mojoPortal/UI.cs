@@ -98,7 +98,7 @@ namespace mojoPortal.Web.UI
             if (string.IsNullOrEmpty(title) && ModuleInstance != null) { title = ModuleInstance.ModuleTitle; }
             if (string.IsNullOrEmpty(title) && module != null && module.ModuleConfiguration != null) { title = module.ModuleConfiguration.ModuleTitle; }
             bool showEdit = showEditLinkOverride ?? canEdit ?? (module != null && module.IsEditable);
-            writer.Write("<h2 class=\"moduletitle " + CssClass + "\"><span>" + HttpUtility.HtmlEncode(title ?? string.Empty) + "</span>");
+            writer.Write("<h2 class=\"moduletitle " + CssClass + "\"><span>" + title + "</span>");
             if (showEdit && !string.IsNullOrEmpty(EditUrl))
             {
                 writer.Write(" <a class=\"ModuleEditLink\" href=\"" + HttpUtility.HtmlAttributeEncode(EditUrl) + "\">" + HttpUtility.HtmlEncode(EditText ?? "Edit") + "</a>");
@@ -108,8 +108,8 @@ namespace mojoPortal.Web.UI
         }
     }
 
-    /// <summary>A jCarousel: renders the panel, then the script that starts jcarousel on its first list with
-    /// the options that were set.</summary>
+    /// <summary>A jCarousel (0.3, from npm) on the panel around the list, with the options that were set; Offset and
+    /// Size have no counterpart there.</summary>
     public class Carousel : Panel
     {
         public int Animation { get; set; }
@@ -127,34 +127,47 @@ namespace mojoPortal.Web.UI
         public string ItemVisibleInCallback { get; set; }
         public string ItemVisibleOutCallback { get; set; }
 
+        /// <summary>The jCarousel options: the items (the lists' li, however deep), wrap, direction and animation.</summary>
         internal string Options()
         {
-            List<string> o = new List<string>();
+            List<string> o = new List<string> { "items: 'li'" };
             if (Vertical) { o.Add("vertical: true"); }
             if (RightToLeft) { o.Add("rtl: true"); }
-            if (Start > 0) { o.Add("start: " + Start); }
-            if (Offset > 0) { o.Add("offset: " + Offset); }
-            if (Size > 0) { o.Add("size: " + Size); }
-            if (Scroll > 0) { o.Add("scroll: " + Scroll); }
-            if (Animation > 0) { o.Add("animation: " + Animation); }
-            if (Auto > 0) { o.Add("auto: " + Auto); }
-            if (!string.IsNullOrEmpty(Easing)) { o.Add("easing: '" + HttpUtility.JavaScriptStringEncode(Easing) + "'"); }
             if (!string.IsNullOrEmpty(WrapMode)) { o.Add("wrap: '" + HttpUtility.JavaScriptStringEncode(WrapMode) + "'"); }
-            if (!string.IsNullOrEmpty(ItemVisibleInCallback)) { o.Add("itemVisibleInCallback: " + ItemVisibleInCallback); }
-            if (!string.IsNullOrEmpty(ItemVisibleOutCallback)) { o.Add("itemVisibleOutCallback: " + ItemVisibleOutCallback); }
+            if (Animation > 0 || !string.IsNullOrEmpty(Easing))
+            {
+                o.Add("animation: { duration: " + (Animation > 0 ? Animation : 400) + (string.IsNullOrEmpty(Easing) ? "" : ", easing: '" + HttpUtility.JavaScriptStringEncode(Easing) + "'") + " }");
+            }
             return "{ " + string.Join(", ", o) + " }";
         }
 
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
+            CssClass = (CssClass + " jcarousel").Trim();
             Page.ClientScript.RegisterClientScriptInclude(typeof(Carousel), "jcarousel", "/ClientScript/jcarousel/jquery.jcarousel.js");
         }
 
+        /// <summary>The panel with its list, prev and next links that scroll by Scroll items, and the script that starts
+        /// it at item Start, scrolls every Auto seconds and calls the item callbacks: for a base name N the page's
+        /// NBeforeAnimation and NAfterAnimation (carousel, item, index, state).</summary>
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
-            writer.Write("<script type=\"text/javascript\">$(function(){ $('#" + ClientID + " ul').first().jcarousel(" + Options() + "); });</script>");
+            string step = (Scroll > 0 ? Scroll : 1).ToString();
+            writer.Write("<a href=\"#\" class=\"jcarousel-prev\" id=\"" + ClientID + "_prev\">&lsaquo;</a> <a href=\"#\" class=\"jcarousel-next\" id=\"" + ClientID + "_next\">&rsaquo;</a>");
+            StringBuilder script = new StringBuilder("<script type=\"text/javascript\">$(function(){ var c = $('#" + ClientID + "').jcarousel(" + Options() + ");");
+            script.Append(" $('#" + ClientID + "_prev').jcarouselControl({ target: '-=" + step + "', carousel: c });");
+            script.Append(" $('#" + ClientID + "_next').jcarouselControl({ target: '+=" + step + "', carousel: c });");
+            if (Start > 1) { script.Append(" c.jcarousel('scroll', " + (Start - 1) + ", false);"); }
+            if (Auto > 0) { script.Append(" c.jcarouselAutoscroll({ interval: " + (Auto * 1000) + ", target: '+=" + step + "' });"); }
+            foreach (var callback in new[] { new[] { ItemVisibleInCallback, "visiblein" }, new[] { ItemVisibleOutCallback, "visibleout" } })
+            {
+                if (string.IsNullOrEmpty(callback[0])) { continue; }
+                script.Append(" c.on('jcarousel:" + callback[1] + "', 'li', function(e, carousel){ var i = c.jcarousel('items').index(this) + 1;"
+                    + " " + callback[0] + "BeforeAnimation(carousel, this, i, 'next'); " + callback[0] + "AfterAnimation(carousel, this, i, 'next'); });");
+            }
+            writer.Write(script.Append(" });</script>").ToString());
         }
     }
 
