@@ -155,3 +155,6 @@ create table ud_BankList (
 insert into ud_eStoreStore (guid, siteguid, moduleid, moduleguid, name)
 values ('5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e6001', '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e0a01', 1,
         '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e2001', 'eStore demo');
+
+-- One bank account the bank transfer form offers (the admin edits them at /eStore/BankList.aspx).
+insert into ud_BankList (accountnumber, bank) values ('0011 0022 0033', 'Demo Bank');
