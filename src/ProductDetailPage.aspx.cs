@@ -326,7 +326,7 @@ namespace eStore.UI
                 CookieHelper.SetCookie(cookieName, product.Guid.ToString());
             else
             {
-                if (recentProductsValue.Split(';').Count() < 10) //Have existed cookie + the list's smaller than 10
+                if (recentProductsValue.Split(' ').Count() < 10) //Have existed cookie + the list's smaller than 10
                 {
                     //Add the new product
                     CookieHelper.SetCookie(cookieName, product.Guid + " " + recentProductsValue);

@@ -84,9 +84,9 @@ namespace eStore.UI
 
             Session["searchterm"] = txtSearchInput.Text.Trim();
 
-            // The keyword goes into the URL as typed, without URL encoding. The other filters are
+            // The keyword goes into the URL encoded. The other filters are
             // reset to their defaults: any category, no manufacturer and no price bounds.
-            WebUtils.SetupRedirect(this, SiteRoot + "/eStoreLoader/SearchResult.aspx?pageid=" + pageId.ToString() + "&mid=" + moduleId.ToString() + "&key=" + Session["searchterm"] + "&sct=-1&mf=&sp=-1&ep=-1");
+            WebUtils.SetupRedirect(this, SiteRoot + "/eStoreLoader/SearchResult.aspx?pageid=" + pageId.ToString() + "&mid=" + moduleId.ToString() + "&key=" + HttpUtility.UrlEncode(Session["searchterm"].ToString()) + "&sct=-1&mf=&sp=-1&ep=-1");
         }
 
         private void LoadPanels()

@@ -323,10 +323,9 @@ namespace eStore.UI
             {
                 // The pager shows only when results exceed one page.
                 cpItems.Visible = totalItems > pageSize;
-                // Integer division plus one, e.g. 20 items at size 9 gives 3 pages, but 18 items
-                // also gives 3, one more than needed. Divides by zero if the page size setting is
-                // 0.
-                cpItems.PageCount = totalItems / pageSize + 1;
+                // Rounded up, e.g. 20 items at size 9 give 3 pages and 18 items give 2. Divides by
+                // zero if the page size setting is 0.
+                cpItems.PageCount = (totalItems + pageSize - 1) / pageSize;
                 cpItems.ShowFirstLast = true;
             }
             // Uses the repository's total, not the paged list, to decide on the "no results"

@@ -139,7 +139,7 @@ namespace eStore.UI
         }
         private void PopulateSubMenu(int categoryID, StringBuilder sb)
         {
-            var children = repository.GeteStoreChildCategoryByCatID(categoryID);
+            var children = repository.GeteStoreChildCategoryByCatID(categoryID, true);
             if (children.Count > 0)
             {
                 sb.Append("<ul>");

@@ -26,6 +26,7 @@ namespace eStore.Tests
             string key = Db.Unique("kw");
             Product(key + "cheap", 50000);
             Product(key + "dear", 300000);
+            for (int i = 0; i < 11; i++) { Product(key + "more" + i, 300000); }
             var browser = new Browser();
 
             WebPage result = browser.Post(browser.Get("/store.aspx"), "btnSearch",
@@ -35,6 +36,7 @@ namespace eStore.Tests
             string found = Regex.Match(result.Html, "class=\"searchresult\".*?class=\"pager\"", RegexOptions.Singleline).Value;
             Assert.Contains(key + "dear", found);
             Assert.DoesNotContain(key + "cheap", found);
+            Assert.Contains(">1 / 2</span>", result.Html);
         }
 
         [Fact]
@@ -50,6 +52,13 @@ namespace eStore.Tests
             WebPage all = browser.Post(none, "mainContent$btnSearch", new Dictionary<string, string> { { "txtSearchInput", "Enter search words" } });
             Assert.Contains("&key=&", all.Url.Query);
             Assert.DoesNotContain("No results found.", all.Html);
+
+            string socks = Db.Unique("socks");
+            Product(socks + " & laces", 10);
+            Product(socks + " wool", 10);
+            WebPage own = browser.Post(none, "mainContent$btnSearch", new Dictionary<string, string> { { "txtSearchInput", socks + " & laces" } });
+            Assert.Contains(socks + " &amp; laces", own.Html);
+            Assert.DoesNotContain(socks + " wool", own.Html);
         }
 
         [Fact]
@@ -108,14 +117,15 @@ namespace eStore.Tests
         public void RecentlyViewedListShowsTheProductsWhoseDetailWasSeen()
         {
             string name = Db.Unique("recent");
-            Product(name, 1000);
             var browser = new Browser();
 
-            browser.Get("/" + name + ".aspx");
+            for (int i = 0; i < 12; i++) { Product(name + i, 1000); browser.Get("/" + name + i + ".aspx"); }
 
             string html = browser.Get("/store.aspx").Html;
             int recent = html.IndexOf("productrecently");
-            Assert.Contains("'>" + name + "</a>", html.Substring(recent, html.IndexOf("cleared", recent) - recent));
+            string list = html.Substring(recent, html.IndexOf("cleared", recent) - recent);
+            Assert.Contains("'>" + name + "11</a>", list);
+            Assert.Equal(10, Regex.Matches(list, "'>" + name + "\\d+</a>").Count);
         }
 
         [Fact]

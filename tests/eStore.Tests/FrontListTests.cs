@@ -83,11 +83,13 @@ namespace eStore.Tests
             string root = Db.Unique("root"), child = Db.Unique("child");
             int rootId = Db.Category(1, root);
             int childId = Db.Category(1, child, rootId);
+            int hiddenId = Db.Category(1, Db.Unique("hidden"), rootId, "showinmenu", false);
 
             string html = new Browser().Get(StorePage).Html;
 
             Assert.Contains("catid=" + rootId + "' catid='" + rootId + "'>" + root, html);
             Assert.Matches(">" + root + " </a></span><ul><li><span><a href='[^']*catid=" + childId + "'", html);
+            Assert.DoesNotContain("catid='" + hiddenId + "'", html);
         }
 
         [Fact]
