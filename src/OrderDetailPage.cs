@@ -200,7 +200,7 @@ namespace eStore.UI
 
             litOrderTotal.Text = "<span class='discountprice'>" + StoreHelper.FormatPrice(order.OrderTotal.ToString(), currencyCulture) + "</span>";
 
-            if (order.OrderTotal == 0)
+            if ((order.OrderTotal == 0)&&(!WebUser.IsAdmin))
             {
                 ud_eStoreOrder chkOrder = repository.OrderGetOne(orderGuid);
                 if (chkOrder != null) repository.OrderDelete(chkOrder);
@@ -231,7 +231,7 @@ namespace eStore.UI
                 
                 pnlPointSystem.Visible = false;
 
-                if (siteUser != null)
+                if ((siteUser != null)&&(siteUser.UserGuid == order.UserGuid))
                 {
                     ud_eStorePoint point = repository.PointGetOne(siteUser.UserId);
                     if (point != null)
@@ -472,7 +472,7 @@ namespace eStore.UI
                 if (order.StoreGuid != store.Guid) { order = null; }
                 else
                 {
-                    if ((order.StatusGuid == OrderStatus.OrderStatusCancelledGuid)||(order.StatusGuid == OrderStatus.OrderStatusNoneGuid))
+                    if (((order.StatusGuid == OrderStatus.OrderStatusCancelledGuid)||(order.StatusGuid == OrderStatus.OrderStatusNoneGuid))&&(!WebUser.IsAdmin))
                     {
                         order = null;
                     }

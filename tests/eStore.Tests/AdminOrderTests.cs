@@ -63,10 +63,24 @@ namespace eStore.Tests
         [Fact]
         public void AdminSeesACustomersOrderDetail()
         {
-            Guid order = Order(77000m, 0).order;
-            WebPage page = Browser.Admin().Get("/eStore/AdminOrderDetail.aspx?pageid=9&mid=1&order=" + order);
-            Assert.EndsWith("/eStore/AdminOrderDetail.aspx", page.Url.AbsolutePath);
-            Assert.Contains("77.000 ₫", page.Html);
+            Guid order = Order(77000m, 0).order, zero = Order(0m, 0).order;
+            Db.Scalar("update ud_eStoreOrder set statusguid = '5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5005' where orderguid = @o", "o", order);
+            Db.Scalar("insert into ud_eStorePoint values (1, 0) on conflict (userid) do update set point = 0");
+            Guid tier = (Guid)Db.Insert("ud_eStorePointDiscount", "guid", "guid", Guid.NewGuid(), "pointmin", 0, "pointmax", 0, "discountrate", 10);
+            try
+            {
+                Browser admin = Browser.Admin();
+                WebPage page = admin.Get("/eStore/AdminOrderDetail.aspx?pageid=9&mid=1&order=" + order);
+                Assert.EndsWith("/eStore/AdminOrderDetail.aspx", page.Url.AbsolutePath);
+                Assert.Contains("77.000 ₫", page.Html);
+                Assert.DoesNotContain("Your points", page.Html);
+                Assert.EndsWith("/eStore/AdminOrderDetail.aspx", admin.Get("/eStore/AdminOrderDetail.aspx?pageid=9&mid=1&order=" + zero).Url.AbsolutePath);
+                Assert.Equal(1L, Db.Scalar("select count(*) from ud_eStoreOrder where orderguid = @o", "o", zero));
+            }
+            finally
+            {
+                Db.Scalar("delete from ud_eStorePointDiscount where guid = @g", "g", tier);
+            }
         }
 
         [Fact]

@@ -53,6 +53,8 @@ namespace eStore.Tests
         {
             var browser = Browser.Customer();
             Assert.EndsWith("/store.aspx", browser.Get("/eStore/OrderDetail.aspx?pageid=9&mid=1&orderid=" + Guid.NewGuid()).Url.AbsolutePath);
+            Guid cancelled = Order(Customer, 100000, "statusguid", new Guid("5e2f1c8a-0d3b-4c6e-9a71-2b8d4f6e5005"));
+            Assert.EndsWith("/store.aspx", browser.Get("/eStore/OrderDetail.aspx?pageid=9&mid=1&orderid=" + cancelled).Url.AbsolutePath);
             Guid other = Order(Guid.NewGuid(), 100000);
             Assert.EndsWith("/AccessDenied.aspx", browser.Get("/eStore/OrderDetail.aspx?pageid=9&mid=1&orderid=" + other).Url.AbsolutePath);
         }
