@@ -43,6 +43,8 @@ namespace eStore.Tests
             Assert.Equal("/eStore/Cart.aspx", cart.Url.AbsolutePath);
             Assert.Contains("<td>" + name + "</td><td>1</td><td>150.000 ₫</td>", cart.Html);
             Assert.Contains("Subtotal: 150.000 ₫", cart.Html);
+            Db.Scalar("update ud_eStoreProduct set price = 300000 where name = @n", "n", name);
+            Assert.Contains("Subtotal: 300.000 ₫", shopper.Get(cart.Url.PathAndQuery).Html);
             Assert.Contains("/eStore/Thanh-toan.aspx?pageid=9&amp;mid=1&amp;cart=" + CartGuid(cart), cart.Html);
             Assert.Contains("View cart (1)", shopper.Get("/store.aspx").Html);
         }

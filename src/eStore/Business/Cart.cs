@@ -5,10 +5,9 @@ namespace eStore.Business
     /// <summary>A shopper's cart in one store (see StoreHelper.GetCart).</summary>
     public class Cart
     {
-        /// <summary>Sets the subtotal of cart @cart to the sum of its items.</summary>
-        internal const string SumItems = "update ud_eStoreCart set subtotal = coalesce((select sum(p.price * i.quantity)"
-            + " from ud_eStoreCartProduct i join ud_eStoreProduct p on p.guid = i.productguid where i.cartguid = @cart), 0)"
-            + " where cartguid = @cart";
+        /// <summary>The sum of the items of cart @cart at their products' current prices.</summary>
+        internal const string SumItems = "coalesce((select sum(p.price * i.quantity)"
+            + " from ud_eStoreCartProduct i join ud_eStoreProduct p on p.guid = i.productguid where i.cartguid = @cart), 0)";
 
         public Cart(Guid cartGuid)
         {
@@ -21,8 +20,8 @@ namespace eStore.Business
         public void AddProduct(Guid productGuid, int quantity)
         {
             Db.Execute("insert into ud_eStoreCartProduct (cartguid, productguid, quantity) values (@cart, @product, @quantity)"
-                + " on conflict (cartguid, productguid) do update set quantity = ud_eStoreCartProduct.quantity + excluded.quantity; "
-                + SumItems, "cart", CartGuid, "product", productGuid, "quantity", quantity);
+                + " on conflict (cartguid, productguid) do update set quantity = ud_eStoreCartProduct.quantity + excluded.quantity",
+                "cart", CartGuid, "product", productGuid, "quantity", quantity);
         }
     }
 

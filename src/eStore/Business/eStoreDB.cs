@@ -213,7 +213,8 @@ namespace eStore.Business
 
         public ud_eStoreCart GetCart(Guid cartGuid)
         {
-            return Db.One<ud_eStoreCart>("select * from ud_eStoreCart where cartguid = @cart", "cart", cartGuid);
+            return Db.One<ud_eStoreCart>("select cartguid, storeguid, userguid, created, " + Cart.SumItems + " as subtotal"
+                + " from ud_eStoreCart where cartguid = @cart", "cart", cartGuid);
         }
 
         /// <summary>The cart's items; isDonation tells whether one of them is a donation.</summary>
@@ -228,7 +229,7 @@ namespace eStore.Business
 
         public void ClearCartProduct(Guid cartGuid)
         {
-            Db.Execute("delete from ud_eStoreCartProduct where cartguid = @cart; " + Cart.SumItems, "cart", cartGuid);
+            Db.Execute("delete from ud_eStoreCartProduct where cartguid = @cart", "cart", cartGuid);
         }
 
         #endregion
