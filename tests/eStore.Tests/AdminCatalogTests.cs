@@ -49,8 +49,10 @@ namespace eStore.Tests
             Assert.Equal("7", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
 
             page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product);
-            admin.Post(page, "btnSave", new Dictionary<string, string> { { "chkIsVisible", "" }, { value, "8" } });
-            Assert.Equal("12.5 false", Db.Scalar("select price || ' ' || isvisible from ud_eStoreProduct where guid = @g", "g", product));
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "chkIsVisible", "" }, { value, "8" },
+                { page.Name("edDescription$text"), "<p>Warm <b>light</b></p>" } });
+            Assert.Equal("12.5 false <p>Warm <b>light</b></p>", Db.Scalar("select price || ' ' || isvisible || ' ' || description"
+                + " from ud_eStoreProduct where guid = @g", "g", product));
             Assert.Equal("8", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
         }
 
