@@ -137,10 +137,9 @@ namespace eStore.UI
 
         void ibtnDelete_Click(object sender, ImageClickEventArgs e)
         {
-            // A negative SelectedIndex means nothing is selected, so nothing is deleted.
-            if (lbCategoryParent.SelectedIndex <= -1) return;
-            // Index 0 is the placeholder with value "0", so selecting it still passes this check
-            // and calls delete with ID 0.
+            // A negative SelectedIndex means nothing is selected, and index 0 is the placeholder with
+            // value "0"; in both cases nothing is deleted.
+            if (lbCategoryParent.SelectedIndex <= 0) return;
             repository.DeleteeStoreCategory(int.Parse(lbCategoryParent.SelectedValue));
             Refresh(string.Empty);
         }

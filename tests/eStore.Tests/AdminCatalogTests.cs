@@ -82,6 +82,7 @@ namespace eStore.Tests
             Browser admin = Browser.Admin();
             WebPage page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
             string delete = page.Name("ibtnDelete");
+            Assert.Equal(System.Net.HttpStatusCode.OK, admin.Post(page, null, new Dictionary<string, string> { { delete + ".x", "1" }, { delete + ".y", "1" } }).Status);
             admin.Post(page, null, new Dictionary<string, string> { { "lbCategoryParent", category.ToString() }, { delete + ".x", "1" }, { delete + ".y", "1" } });
             Assert.Equal(0L, Db.Scalar("select count(*) from ud_eStoreCategory where categoryid = @c", "c", category));
             Assert.Contains(name, admin.Get("/eStore/AdminProduct.aspx" + Query).Html);
