@@ -51,7 +51,7 @@ namespace eStore.Tests
             int root = Db.Category(module, "root", 0, "ordernumber", 1);
             int child = Db.Category(module, "child", root);
             int grand = Db.Category(module, "grand", child);
-            int other = Db.Category(module, "other", 0, "ordernumber", 2);
+            int other = Db.Category(module, "other", 0, "ordernumber", 2, "requirecategoryid", child);
             Db.Category(module, "hidden", 0, "showinmenu", false, "ordernumber", 3);
             Guid p1 = Db.Product(store, root, "p1", 1);
             Db.Product(store, grand, "p2", 1);
@@ -71,6 +71,7 @@ namespace eStore.Tests
             db.DeleteeStoreCategory(child);
             Assert.Null(db.GeteStoreCategoryByCatID(child));
             Assert.Equal(root, db.GeteStoreCategoryByCatID(grand).ParentID);
+            Assert.Equal(0, db.GeteStoreCategoryByCatID(other).RequireCategoryID);
         }
 
         [Theory]

@@ -200,11 +200,12 @@ namespace eStore.Business
             Db.Update(typeof(ud_eStoreCategory), category, "CategoryID");
         }
 
-        /// <summary>Deletes the category; the categories below it move up to its parent.</summary>
+        /// <summary>Deletes the category; the categories below it move up to its parent, and those that required it require none.</summary>
         public void DeleteeStoreCategory(int categoryId)
         {
             Db.Execute("update ud_eStoreCategory set parentid = (select parentid from ud_eStoreCategory where categoryid = @cat)"
-                + " where parentid = @cat; delete from ud_eStoreCategory where categoryid = @cat", "cat", categoryId);
+                + " where parentid = @cat; update ud_eStoreCategory set requirecategoryid = 0 where requirecategoryid = @cat;"
+                + " delete from ud_eStoreCategory where categoryid = @cat", "cat", categoryId);
         }
 
         #endregion
