@@ -177,8 +177,8 @@ namespace eStore.UI
                     break;
                 case "DeleteItem":
                     propertyGuid = new Guid(e.CommandArgument.ToString());
-                    // A delete does not clear ViewState["PropertyGuid"], so a pending edit GUID
-                    // can outlive the row it points to.
+                    // A pending edit of the deleted row is dropped, so the next save adds a new property.
+                    if (propertyGuid.Equals(ViewState["PropertyGuid"])) ViewState["PropertyGuid"] = null;
                     dbProperty.Delete(propertyGuid);
                     PopulateProperties();
                     break;

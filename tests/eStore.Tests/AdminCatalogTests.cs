@@ -24,6 +24,14 @@ namespace eStore.Tests
                 { "ddlPropertyType", "ComboBox" }, { "ddlPropertyPosition", "Top Right" }, { "txtPropertyDef", "S|M" } });
             Assert.Equal("ComboBox Top Right S|M cm", Db.Scalar("select propertytype || ' ' || position || ' ' || propertydef || ' ' || unit"
                 + " from ud_eStoreProperty where categoryid = @c and property = @p", "c", id, "p", property));
+
+            page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query + "&catid=" + id);
+            foreach (string button in new[] { page.Name("gvItems$ctl02$ctl00"), page.Name("gvItems$ctl02$ctl01") })
+            {
+                page = admin.Post(page, null, new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
+            }
+            admin.Post(page, "btnSaveProperty", new Dictionary<string, string> { { "txtProperty", property + "2" } });
+            Assert.Equal(property + "2", Db.Scalar("select string_agg(property, ',') from ud_eStoreProperty where categoryid = @c", "c", id));
         }
 
         [Fact]
