@@ -159,19 +159,20 @@ namespace eStore.Tests
             Guid a = Db.Property(module, cat, "a", "ordernumber", 1);
             Db.Property(module, cat, "b", "ordernumber", 2);
             Guid c = Db.Property(module, cat, "c", "ordernumber", 2);
+            Db.Property(module, cat, "d", "ordernumber", 2);
             Db.Property(module, 0, "g", "ordernumber", 5, "isglobalproperty", true);
             var properties = new DBProperty();
             Func<string> order = () => string.Join(",", properties.GetAllByCategoryID(cat).Select(p => p.Property + p.OrderNumber));
 
-            Assert.Equal("a1,b2,c2,g5", order());
+            Assert.Equal("a1,b2,c2,d2,g5", order());
             properties.IncreaseOrderNumber(a);
-            Assert.Equal("b1,a2,c2,g5", order());
+            Assert.Equal("b1,a2,c3,d4,g5", order());
             properties.IncreaseOrderNumber(a);
-            Assert.Equal("b1,c2,a3,g5", order());
+            Assert.Equal("b1,c2,a3,d4,g5", order());
             properties.DecreaseOrderNumber(c);
-            Assert.Equal("c1,b2,a3,g5", order());
+            Assert.Equal("c1,b2,a3,d4,g5", order());
             properties.DecreaseOrderNumber(c);
-            Assert.Equal("c1,b2,a3,g5", order());
+            Assert.Equal("c1,b2,a3,d4,g5", order());
         }
 
         [Fact]

@@ -57,22 +57,25 @@ namespace eStore.Business
         }
 
         /// <summary>
-        /// Swaps the order numbers of the property and its neighbour in the list; when both have
-        /// the same number, the property's own steps past it. At an end of the list nothing moves.
+        /// Swaps the property with its neighbour in the list; the order numbers stay where they were in the
+        /// list, and one not above the number before it becomes one more than that. At an end of the list nothing moves.
         /// </summary>
         private void Move(Guid propertyGuid, int step)
         {
             ud_eStoreProperty property = GetOne(propertyGuid);
             if (property == null) return;
             List<ud_eStoreProperty> list = GetAllByCategoryID(property.CategoryID);
-            int index = list.FindIndex(p => p.Guid == propertyGuid) + step;
+            int at = list.FindIndex(p => p.Guid == propertyGuid), index = at + step;
             if (index < 0 || index >= list.Count) return;
-            ud_eStoreProperty other = list[index];
-            int number = other.OrderNumber;
-            other.OrderNumber = property.OrderNumber;
-            property.OrderNumber = number == property.OrderNumber ? number + step : number;
-            Db.Update(typeof(ud_eStoreProperty), other, "Guid");
-            Update();
+            List<int> numbers = list.ConvertAll(p => p.OrderNumber);
+            list.Reverse(Math.Min(at, index), 2);
+            for (int i = 0; i < list.Count; i++)
+            {
+                int number = i == 0 ? numbers[0] : Math.Max(numbers[i], list[i - 1].OrderNumber + 1);
+                if (number == list[i].OrderNumber) continue;
+                list[i].OrderNumber = number;
+                Db.Update(typeof(ud_eStoreProperty), list[i], "Guid");
+            }
         }
     }
 
