@@ -739,10 +739,9 @@ namespace eStore.UI
                                                   Text = spaceApplied + "---" + item.Name,
                                                   Value = item.CategoryID.ToString()
                                               };
-                        // Inserting right after the parent in reverse would reverse order; here
-                        // each child goes after the parent, so later children land before earlier
-                        // ones.
-                        root.Items.Insert(root.Items.IndexOf(root.Items[i]) + 1, anitem);
+                        // Each child goes after the parent and the children before it, so they keep
+                        // their saved order.
+                        root.Items.Insert(root.Items.IndexOf(root.Items[i]) + 1 + items.IndexOf(item), anitem);
                     }
                 }
             }

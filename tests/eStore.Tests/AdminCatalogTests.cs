@@ -41,11 +41,14 @@ namespace eStore.Tests
             File.WriteAllBytes(image, Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
             int category = Db.Category(1, Db.Unique("cat"));
+            Db.Category(1, "b" + name, category, "ordernumber", 1);
+            Db.Category(1, "a" + name, category, "ordernumber", 2);
             Guid property = Db.Property(1, category, "Size");
             string value = "txt" + property;
             Browser admin = Browser.Admin();
-            WebPage page = admin.PostBack(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "lbCategory", "",
-                new Dictionary<string, string> { { "lbCategory", category.ToString() } });
+            WebPage page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=");
+            Assert.Matches("(?s)>---b" + name + "<.*>---a" + name + "<", page.Html);
+            page = admin.PostBack(page, "lbCategory", "", new Dictionary<string, string> { { "lbCategory", category.ToString() } });
             admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtPrice", "12,5" }, { value, "7" } },
                 new Dictionary<string, string> { { "nuImageUrl", image } });
 
