@@ -67,7 +67,8 @@ namespace mojoPortal.Web.UI
         }
     }
 
-    /// <summary>A module's title bar: the header (else the module's title), the edit link for editors and
+    /// <summary>A module's title bar: the header (else the module's title), the edit link for editors with the
+    /// pageid and mid of the module it sits in (on a page, of the ModuleInstance, else of the request) and
     /// extra markup.</summary>
     public class ModuleTitleControlCustom : WebControl
     {
@@ -101,7 +102,10 @@ namespace mojoPortal.Web.UI
             writer.Write("<h2 class=\"moduletitle " + CssClass + "\"><span>" + title + "</span>");
             if (showEdit && !string.IsNullOrEmpty(EditUrl))
             {
-                writer.Write(" <a class=\"ModuleEditLink\" href=\"" + HttpUtility.HtmlAttributeEncode(EditUrl) + "\">" + HttpUtility.HtmlEncode(EditText ?? "Edit") + "</a>");
+                int pageId = module != null ? module.PageId : CacheHelper.GetCurrentPage().PageId;
+                int moduleId = module != null ? module.ModuleId : ModuleInstance != null ? ModuleInstance.ModuleId : WebUtils.ParseInt32FromQueryString("mid", -1);
+                string url = EditUrl + "?pageid=" + pageId.ToInvariantString() + "&mid=" + moduleId.ToInvariantString();
+                writer.Write(" <a class=\"ModuleEditLink\" href=\"" + HttpUtility.HtmlAttributeEncode(url) + "\">" + HttpUtility.HtmlEncode(EditText ?? "Edit") + "</a>");
             }
             writer.Write(LiteralExtraMarkup);
             writer.Write("</h2>");

@@ -32,7 +32,9 @@ namespace eStore.Tests
         [Fact]
         public void StoreModuleLoadsItsListAndTheServiceReturnsAPageOfTheStoresProducts()
         {
-            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", new Browser().Get(StorePage).Html);
+            string html = Browser.Admin().Get(StorePage).Html;
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", html);
+            Assert.Contains("/eStore/AdminProductEdit.aspx?pageid=9&amp;mid=1\"", html);
             var (store, module) = Db.Store();
             int cat = Db.Category(module, "c");
             Db.Product(store, cat, "pa", 20);
@@ -70,9 +72,12 @@ namespace eStore.Tests
             string name = Db.Unique("cat");
             int cat = Db.Category(1, name);
 
-            string html = new Browser().Get("/eStore/ProductList.aspx?pageid=9&mid=1&catid=" + cat).Html;
+            Browser admin = Browser.Admin();
+            string html = admin.Get("/eStore/ProductList.aspx?pageid=9&mid=1&catid=" + cat).Html;
 
             Assert.Contains("<span>" + name + "</span>", html);
+            Assert.Contains("/eStore/AdminDashboard.aspx?pageid=9&amp;mid=1\"", html);
+            Assert.Contains("/eStore/AdminDashboard.aspx?pageid=9&amp;mid=1\"", admin.Get("/eStore/ProductList.aspx?pageid=9&mid=1").Html);
             Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '" + cat + "', '9', '1'", html);
             Assert.Contains(">" + name + "</a>", Service("BindBreadcrumb", "{\"pageId\":9,\"moduleId\":1,\"categoryId\":" + cat + ",\"strArrProperty\":\"\"}"));
         }
