@@ -24,6 +24,14 @@ namespace eStore.Tests
                 { "ddlPropertyType", "ComboBox" }, { "ddlPropertyPosition", "Top Right" }, { "txtPropertyDef", "S|M" } });
             Assert.Equal("ComboBox Top Right S|M cm", Db.Scalar("select propertytype || ' ' || position || ' ' || propertydef || ' ' || unit"
                 + " from ud_eStoreProperty where categoryid = @c and property = @p", "c", id, "p", property));
+
+            page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query + "&catid=" + id);
+            foreach (string button in new[] { page.Name("gvItems$ctl02$ctl00"), page.Name("gvItems$ctl02$ctl01") })
+            {
+                page = admin.Post(page, null, new Dictionary<string, string> { { button + ".x", "1" }, { button + ".y", "1" } });
+            }
+            admin.Post(page, "btnSaveProperty", new Dictionary<string, string> { { "txtProperty", property + "2" } });
+            Assert.Equal(property + "2", Db.Scalar("select string_agg(property, ',') from ud_eStoreProperty where categoryid = @c", "c", id));
         }
 
         [Fact]
@@ -33,11 +41,14 @@ namespace eStore.Tests
             File.WriteAllBytes(image, Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
             int category = Db.Category(1, Db.Unique("cat"));
+            Db.Category(1, "b" + name, category, "ordernumber", 1);
+            Db.Category(1, "a" + name, category, "ordernumber", 2);
             Guid property = Db.Property(1, category, "Size");
             string value = "txt" + property;
             Browser admin = Browser.Admin();
-            WebPage page = admin.PostBack(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product="), "lbCategory", "",
-                new Dictionary<string, string> { { "lbCategory", category.ToString() } });
+            WebPage page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=");
+            Assert.Matches("(?s)>---b" + name + "<.*>---a" + name + "<", page.Html);
+            page = admin.PostBack(page, "lbCategory", "", new Dictionary<string, string> { { "lbCategory", category.ToString() } });
             admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name }, { "txtPrice", "12,5" }, { value, "7" } },
                 new Dictionary<string, string> { { "nuImageUrl", image } });
 
@@ -49,8 +60,10 @@ namespace eStore.Tests
             Assert.Equal("7", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
 
             page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product);
-            admin.Post(page, "btnSave", new Dictionary<string, string> { { "chkIsVisible", "" }, { value, "8" } });
-            Assert.Equal("12.5 false", Db.Scalar("select price || ' ' || isvisible from ud_eStoreProduct where guid = @g", "g", product));
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "chkIsVisible", "" }, { value, "8" },
+                { page.Name("edDescription$text"), "<p>Warm <b>light</b></p>" } });
+            Assert.Equal("12.5 false <p>Warm <b>light</b></p>", Db.Scalar("select price || ' ' || isvisible || ' ' || description"
+                + " from ud_eStoreProduct where guid = @g", "g", product));
             Assert.Equal("8", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
         }
 
@@ -80,6 +93,7 @@ namespace eStore.Tests
             Browser admin = Browser.Admin();
             WebPage page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
             string delete = page.Name("ibtnDelete");
+            Assert.Equal(System.Net.HttpStatusCode.OK, admin.Post(page, null, new Dictionary<string, string> { { delete + ".x", "1" }, { delete + ".y", "1" } }).Status);
             admin.Post(page, null, new Dictionary<string, string> { { "lbCategoryParent", category.ToString() }, { delete + ".x", "1" }, { delete + ".y", "1" } });
             Assert.Equal(0L, Db.Scalar("select count(*) from ud_eStoreCategory where categoryid = @c", "c", category));
             Assert.Contains(name, admin.Get("/eStore/AdminProduct.aspx" + Query).Html);
