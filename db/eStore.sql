@@ -86,7 +86,6 @@ create table ud_eStoreCart (
   cartguid uuid primary key,
   storeguid uuid not null references ud_eStoreStore(guid) on delete cascade,
   userguid uuid,
-  subtotal numeric not null default 0,
   created timestamp not null default now()
 );
 create table ud_eStoreCartProduct (

@@ -94,7 +94,7 @@ namespace eStore.Business
         public string ImageUrl { get; set; }
     }
 
-    /// <summary>A shopper's cart in one store; SubTotal is kept equal to the sum of its items.</summary>
+    /// <summary>A shopper's cart in one store; SubTotal is the sum of its items at their current prices (eStoreDB.GetCart).</summary>
     public class ud_eStoreCart
     {
         public Guid CartGuid { get; set; }

@@ -214,7 +214,7 @@ namespace eStore.Business
 
         public ud_eStoreCart GetCart(Guid cartGuid)
         {
-            return Db.One<ud_eStoreCart>("select cartguid, storeguid, userguid, created, " + Cart.SumItems + " as subtotal"
+            return Db.One<ud_eStoreCart>("select *, " + Cart.SumItems + " as subtotal"
                 + " from ud_eStoreCart where cartguid = @cart", "cart", cartGuid);
         }
 

@@ -70,7 +70,8 @@ namespace eStore.Helpers
             if (cart == null)
             {
                 cart = new ud_eStoreCart { CartGuid = Guid.NewGuid(), StoreGuid = store.Guid, UserGuid = userGuid, Created = DateTime.UtcNow };
-                Db.Insert(typeof(ud_eStoreCart), cart);
+                Db.Execute("insert into ud_eStoreCart (cartguid, storeguid, userguid, created) values (@cart, @store, @user, @created)",
+                    "cart", cart.CartGuid, "store", cart.StoreGuid, "user", cart.UserGuid, "created", cart.Created);
             }
             context.Response.Cookies.Set(new HttpCookie(CartCookieName(store.Guid), cart.CartGuid.ToString()) { Path = "/" });
             return new Cart(cart.CartGuid);
