@@ -49,6 +49,12 @@ namespace mojoPortal.Web
 
         internal bool PageMenuSuppressed { get; private set; }
 
+        /// <summary>Writes the page without indent tabs, which a text area would take into its value.</summary>
+        protected override HtmlTextWriter CreateHtmlTextWriter(TextWriter tw)
+        {
+            return new HtmlTextWriter(tw, string.Empty);
+        }
+
         protected override void OnPreInit(EventArgs e)
         {
             base.OnPreInit(e);

@@ -65,6 +65,9 @@ namespace eStore.Tests
             Assert.Equal("12.5 false <p>Warm <b>light</b></p>", Db.Scalar("select price || ' ' || isvisible || ' ' || description"
                 + " from ud_eStoreProduct where guid = @g", "g", product));
             Assert.Equal("8", Db.Scalar("select propertyvalue from ud_eStorePropertyValue where productguid = @g", "g", product));
+
+            admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product), "btnSave");
+            Assert.Equal("<p>Warm <b>light</b></p>", Db.Scalar("select description from ud_eStoreProduct where guid = @g", "g", product));
         }
 
         [Fact]

@@ -24,7 +24,8 @@ namespace eStore.Tests
             return m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
         }
 
-        /// <summary>What a browser posts for the form as it stands: hidden and text fields, checked boxes, selected options.</summary>
+        /// <summary>What a browser posts for the form as it stands: hidden and text fields, text areas less the one line break
+        /// after their tag, checked boxes, selected options.</summary>
         public Dictionary<string, string> Form()
         {
             var fields = new Dictionary<string, string>();
@@ -38,7 +39,7 @@ namespace eStore.Tests
             foreach (Match m in Regex.Matches(Html, "<textarea\\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
             {
                 string name = Attr(m.Groups[1].Value, "name");
-                if (name != null) { fields[name] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n')); }
+                if (name != null) { fields[name] = WebUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "^\r?\n", "")); }
             }
             foreach (Match m in Regex.Matches(Html, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
             {
