@@ -163,8 +163,8 @@ namespace eStore.UI
         {
             base.OnInit( e );
             this.Load += new EventHandler( Page_Load );
-            // View state is off, and the drop-downs are filled only when the page is not a
-            // postback. Page-size and sort changes are handled by client script instead of
+            // View state is off, so the drop-downs are filled on every request, postbacks
+            // included. Page-size and sort changes are handled by client script instead of
             // postbacks.
             this.EnableViewState = false;
         }
@@ -178,8 +178,8 @@ namespace eStore.UI
             PopulateLabels();
             
             // ParamsAreValid guarantees _store is non-null before SetupScript reads _store.Guid.
-            // The lists and scripts are built only on the first request.
-            if ( !Page.IsPostBack && ParamsAreValid( ) )
+            // The lists and scripts are built on every request, as view state is off.
+            if ( ParamsAreValid( ) )
             {
                 BindPageSizeMode();
                 BindSortPlace( );

@@ -32,9 +32,16 @@ namespace eStore.Tests
         [Fact]
         public void StoreModuleLoadsItsListAndTheServiceReturnsAPageOfTheStoresProducts()
         {
-            string html = Browser.Admin().Get(StorePage).Html;
+            Browser admin = Browser.Admin();
+            WebPage page = admin.Get(StorePage);
+            string html = page.Html;
             Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", html);
             Assert.Contains("/eStore/AdminProductEdit.aspx?pageid=9&amp;mid=1\"", html);
+            // A postback of another module on the page (the search module's store list) keeps the list and its drop-downs.
+            html = admin.PostBack(page, "ddlModules").Html;
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", html);
+            Assert.Matches("class=\"ddlpagesize\">\\s*<option selected=\"selected\" value=\"6\">6</option>", html);
+            Assert.Contains("<option value=\"pricedesc\">", html);
             var (store, module) = Db.Store();
             int cat = Db.Category(module, "c");
             Db.Product(store, cat, "pa", 20);
