@@ -330,11 +330,13 @@ namespace eStore.UI
         }
 
         /// <summary>
-        /// Sort and page-size changes share this handler. The items panel is updated explicitly so
-        /// the rebound list is sent in the partial response.
+        /// Sort and page-size changes share this handler. The list is rebound at the page the pagers
+        /// show, and the items panel is updated explicitly so the rebound list is sent in the
+        /// partial response.
         /// </summary>
         private void ddl_SelectedIndexChanged(object sender, EventArgs e)
         {
+            pageNumber = cpItems.CurrentIndex;
             BindProducts();
             upItems.Update();
         }
@@ -747,11 +749,12 @@ namespace eStore.UI
                 // give 1 page, because integer division truncates -1 / 6 to 0.
                 int totalpages = (totalRecords - 1) / pageSize + 1;
                 // A page index left over from a larger list or a smaller page size is reset to the
-                // first page on both pagers.
+                // first page on both pagers and the list.
                 if (totalpages < cpItems.CurrentIndex)
                 {
                     cpItems.CurrentIndex = 1;
                     cpItemsTop.CurrentIndex = 1;
+                    pageNumber = 1;
                 }
 
                 // Pagers appear only when the records do not fit on one page.

@@ -145,6 +145,32 @@ namespace eStore.Tests
         }
 
         [Fact]
+        public void ServerSideListKeepsThePagersPageWhenTheSortChanges()
+        {
+            int cat = Db.Category(1, Db.Unique("cat"));
+            var names = new List<string>();
+            for (int i = 1; i <= 7; i++)
+            {
+                names.Add(Db.Unique("p" + i));
+                Db.Product(Db.StoreGuid, cat, names[i - 1], i * 10);
+            }
+            var browser = new Browser();
+            WebPage page = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + cat);
+            page = browser.PostBack(page, "cpItems", "2");
+            Assert.Contains(">" + names[6] + "<", page.Html);
+            Assert.Contains("<span class=\"pageinfo\">2 / 2</span>", page.Html);
+
+            page = browser.PostBack(page, "ddlSort", "", new Dictionary<string, string> { { "ddlSort", "pricedesc" } });
+
+            Assert.Contains("<span class=\"pageinfo\">2 / 2</span>", page.Html);
+            Assert.Contains(">" + names[0] + "<", page.Html);
+            Assert.DoesNotContain(">" + names[6] + "<", page.Html);
+            page = browser.PostBack(page, "ddlPageSize", "", new Dictionary<string, string> { { "ddlPageSize", "12" } });
+            Assert.DoesNotContain("class=\"pageinfo\"", page.Html);
+            Assert.Matches(">" + names[6] + "<.*>" + names[0] + "<", page.Html.Replace("\n", " "));
+        }
+
+        [Fact]
         public void LoaderModuleOnTheHomePageLoadsTheSelectedStoresList()
         {
             string html = new Browser().Get("/").Html;
