@@ -383,8 +383,9 @@ namespace eStore.UI
         private void PopulateLabels()
         {
             // Appends the module id to the CSS class, so several instances on one page can be
-            // styled apart.
-            pnlProducts.CssClass += "wrapper estore" + moduleId;
+            // styled apart. A postback gets the class back from view state.
+            if (!Page.IsPostBack)
+                pnlProducts.CssClass += " wrapper estore" + moduleId;
             // The breadcrumb shows only when filtering inside a category.
             pnlBreadcrumb.Visible = (categoryID > 0 && isFilter);
         }
@@ -625,8 +626,8 @@ namespace eStore.UI
                 eStoreProducts = Cache["listProducts" + categoryID + pureModuleId] as List<ud_eStoreProduct>;
             }
 
-            // Breadcrumb markup is appended, not replaced, on every bind.
-            ltrBreadcrumb.Text += "<a class='bread breadhome' href='" + siteRoot + pageSettings.Url.Replace("~", "") + "'>" + pageSettings.PageName + "</a>";
+            // The breadcrumb is built afresh on every bind.
+            ltrBreadcrumb.Text = "<a class='bread breadhome' href='" + siteRoot + pageSettings.Url.Replace("~", "") + "'>" + pageSettings.PageName + "</a>";
             ltrBreadcrumb.Text += " >> <a class='bread' href='" + siteRoot + "/eStore/ProductList.aspx?pageid=" + pageId + "&mid=" + moduleId + "&catid=" + categoryID + "'>" + categoryName + "</a>";
             // Filters arrive as pipe-separated parallel lists. pname holds property guids and
             // pvalue holds values at the same positions, so pvalue needs at least as many segments
