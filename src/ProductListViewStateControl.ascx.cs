@@ -620,10 +620,10 @@ namespace eStore.UI
 
             if (useCache)
             {
-                // The key joins the category id and the module id, so each category and module
+                // The key joins the category id and the module ids, so each category and module
                 // pair keeps its own list. A hit here skips the repository calls in the unfiltered
                 // branch.
-                eStoreProducts = Cache["listProducts" + categoryID + pureModuleId] as List<ud_eStoreProduct>;
+                eStoreProducts = Cache["listProducts" + categoryID + "_" + moduleId + "_" + pureModuleId] as List<ud_eStoreProduct>;
             }
 
             // The breadcrumb is built afresh on every bind.
@@ -725,17 +725,17 @@ namespace eStore.UI
                     {
                         // The list and its total are always written together. A later hit reads
                         // the total back from the companion key.
-                        Cache["listProducts" + categoryID + pureModuleId] = eStoreProducts;
-                        Cache["totalRecords" + categoryID + pureModuleId] = totalRecords;
+                        Cache["listProducts" + categoryID + "_" + moduleId + "_" + pureModuleId] = eStoreProducts;
+                        Cache["totalRecords" + categoryID + "_" + moduleId + "_" + pureModuleId] = totalRecords;
                     }
                 }
                 else
                 {
                     if (useCache)
                     {
-                        // Reached only on a cache hit, and it relies on the total having been
-                        // stored next to the list.
-                        totalRecords = Convert.ToInt32(Cache["totalRecords" + categoryID + pureModuleId].ToString());
+                        // Reached only on a cache hit. The total is stored next to the list; the
+                        // list's own count, which it equals, stands in when that entry is gone.
+                        totalRecords = Convert.ToInt32(Cache["totalRecords" + categoryID + "_" + moduleId + "_" + pureModuleId] ?? eStoreProducts.Count);
                     }
                 }
             }
