@@ -630,8 +630,7 @@ namespace eStore.UI
             ltrBreadcrumb.Text = "<a class='bread breadhome' href='" + siteRoot + pageSettings.Url.Replace("~", "") + "'>" + pageSettings.PageName + "</a>";
             ltrBreadcrumb.Text += " >> <a class='bread' href='" + siteRoot + "/eStore/ProductList.aspx?pageid=" + pageId + "&mid=" + moduleId + "&catid=" + categoryID + "'>" + categoryName + "</a>";
             // Filters arrive as pipe-separated parallel lists. pname holds property guids and
-            // pvalue holds values at the same positions, so pvalue needs at least as many segments
-            // as pname.
+            // pvalue holds values at the same positions.
             if (pName != string.Empty && isFilter)
             {
                 string[] arrFields = pName.Split('|');
@@ -641,14 +640,18 @@ namespace eStore.UI
                 Dictionary<string, string> filterDictionary = new Dictionary<string, string>();
                 for (int i = 0; i < arrFields.Count(); i++)
                 {
+                    // A segment that is no Guid, lacks its value or repeats a property is skipped.
+                    Guid fGuid;
+                    if (!Guid.TryParse(arrFields[i], out fGuid) || i >= arrValues.Length || filterDictionary.ContainsKey(arrFields[i]))
+                        continue;
                     // Each crumb links back to the category page with its own set of filter
                     // parameters.
                     string baseUrl = siteRoot + "/eStore/ProductList.aspx?pageid=" + pageId + "&mid=" + moduleId + "&catid=" + categoryID;
                     // Drops this filter's field and value from the full lists, whether it sits
                     // first, in the middle or last. For pname "a|b|c", removing "b" gives "a|c".
                     string removeFilterUrl = baseUrl +
-                               "&pname=" + pName.Replace("|" + arrFields[i], "").Replace(arrFields[i] + "|", "").Replace(arrFields[i], "") +
-                               "&pvalue=" + pValue.Replace("|" + arrValues[i], "").Replace(arrValues[i] + "|", "").Replace(arrValues[i], "");
+                               "&pname=" + string.Join("|", arrFields.Where((f, k) => k != i)) +
+                               "&pvalue=" + string.Join("|", arrValues.Where((v, k) => k != i));
                     // Gathers the filters up to and including this one, so crumb i links to a
                     // listing filtered by positions 0..i only.
                     fName += ("|" + arrFields[i]);
@@ -664,8 +667,7 @@ namespace eStore.UI
                     }
                     string makeUrl = baseUrl + "&pname=" + fName + "&pvalue=" + fValue;
 
-                    // Each pname segment must parse as a Guid, or the Guid constructor throws.
-                    ud_eStoreProperty fProperty = dbProperty.GetOne(new Guid(arrFields[i]));
+                    ud_eStoreProperty fProperty = dbProperty.GetOne(fGuid);
                     string encodedValue = HttpUtility.HtmlEncode(arrValues[i]);
                     string encodedRemoveFilterUrl = HttpUtility.HtmlEncode(removeFilterUrl);
                     // The last crumb is the current state, so it gets no link of its own. Only its
@@ -679,7 +681,6 @@ namespace eStore.UI
                         ltrBreadcrumb.Text += " >> <a class='selectedcrumb' href='" + HttpUtility.HtmlEncode(makeUrl) + "'>" + fProperty.Property + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
                     }
 
-                    // Dictionary.Add throws if the same property guid appears twice in pname.
                     filterDictionary.Add(arrFields[i], arrValues[i]);
 
                 }
