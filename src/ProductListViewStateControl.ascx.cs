@@ -330,11 +330,13 @@ namespace eStore.UI
         }
 
         /// <summary>
-        /// Sort and page-size changes share this handler. The items panel is updated explicitly so
-        /// the rebound list is sent in the partial response.
+        /// Sort and page-size changes share this handler. The list is rebound at the page the pagers
+        /// show, and the items panel is updated explicitly so the rebound list is sent in the
+        /// partial response.
         /// </summary>
         private void ddl_SelectedIndexChanged(object sender, EventArgs e)
         {
+            pageNumber = cpItems.CurrentIndex;
             BindProducts();
             upItems.Update();
         }
@@ -381,8 +383,9 @@ namespace eStore.UI
         private void PopulateLabels()
         {
             // Appends the module id to the CSS class, so several instances on one page can be
-            // styled apart.
-            pnlProducts.CssClass += "wrapper estore" + moduleId;
+            // styled apart. A postback gets the class back from view state.
+            if (!Page.IsPostBack)
+                pnlProducts.CssClass += " wrapper estore" + moduleId;
             // The breadcrumb shows only when filtering inside a category.
             pnlBreadcrumb.Visible = (categoryID > 0 && isFilter);
         }
@@ -617,18 +620,17 @@ namespace eStore.UI
 
             if (useCache)
             {
-                // The key joins the category id and the module id, so each category and module
+                // The key joins the category id and the module ids, so each category and module
                 // pair keeps its own list. A hit here skips the repository calls in the unfiltered
                 // branch.
-                eStoreProducts = Cache["listProducts" + categoryID + pureModuleId] as List<ud_eStoreProduct>;
+                eStoreProducts = Cache["listProducts" + categoryID + "_" + moduleId + "_" + pureModuleId] as List<ud_eStoreProduct>;
             }
 
-            // Breadcrumb markup is appended, not replaced, on every bind.
-            ltrBreadcrumb.Text += "<a class='bread breadhome' href='" + siteRoot + pageSettings.Url.Replace("~", "") + "'>" + pageSettings.PageName + "</a>";
+            // The breadcrumb is built afresh on every bind.
+            ltrBreadcrumb.Text = "<a class='bread breadhome' href='" + siteRoot + pageSettings.Url.Replace("~", "") + "'>" + pageSettings.PageName + "</a>";
             ltrBreadcrumb.Text += " >> <a class='bread' href='" + siteRoot + "/eStore/ProductList.aspx?pageid=" + pageId + "&mid=" + moduleId + "&catid=" + categoryID + "'>" + categoryName + "</a>";
             // Filters arrive as pipe-separated parallel lists. pname holds property guids and
-            // pvalue holds values at the same positions, so pvalue needs at least as many segments
-            // as pname.
+            // pvalue holds values at the same positions.
             if (pName != string.Empty && isFilter)
             {
                 string[] arrFields = pName.Split('|');
@@ -638,14 +640,18 @@ namespace eStore.UI
                 Dictionary<string, string> filterDictionary = new Dictionary<string, string>();
                 for (int i = 0; i < arrFields.Count(); i++)
                 {
+                    // A segment that is no Guid, lacks its value or repeats a property is skipped.
+                    Guid fGuid;
+                    if (!Guid.TryParse(arrFields[i], out fGuid) || i >= arrValues.Length || filterDictionary.ContainsKey(arrFields[i]))
+                        continue;
                     // Each crumb links back to the category page with its own set of filter
                     // parameters.
                     string baseUrl = siteRoot + "/eStore/ProductList.aspx?pageid=" + pageId + "&mid=" + moduleId + "&catid=" + categoryID;
                     // Drops this filter's field and value from the full lists, whether it sits
                     // first, in the middle or last. For pname "a|b|c", removing "b" gives "a|c".
                     string removeFilterUrl = baseUrl +
-                               "&pname=" + pName.Replace("|" + arrFields[i], "").Replace(arrFields[i] + "|", "").Replace(arrFields[i], "") +
-                               "&pvalue=" + pValue.Replace("|" + arrValues[i], "").Replace(arrValues[i] + "|", "").Replace(arrValues[i], "");
+                               "&pname=" + string.Join("|", arrFields.Where((f, k) => k != i)) +
+                               "&pvalue=" + string.Join("|", arrValues.Where((v, k) => k != i));
                     // Gathers the filters up to and including this one, so crumb i links to a
                     // listing filtered by positions 0..i only.
                     fName += ("|" + arrFields[i]);
@@ -661,8 +667,7 @@ namespace eStore.UI
                     }
                     string makeUrl = baseUrl + "&pname=" + fName + "&pvalue=" + fValue;
 
-                    // Each pname segment must parse as a Guid, or the Guid constructor throws.
-                    ud_eStoreProperty fProperty = dbProperty.GetOne(new Guid(arrFields[i]));
+                    ud_eStoreProperty fProperty = dbProperty.GetOne(fGuid);
                     string encodedValue = HttpUtility.HtmlEncode(arrValues[i]);
                     string encodedRemoveFilterUrl = HttpUtility.HtmlEncode(removeFilterUrl);
                     // The last crumb is the current state, so it gets no link of its own. Only its
@@ -676,7 +681,6 @@ namespace eStore.UI
                         ltrBreadcrumb.Text += " >> <a class='selectedcrumb' href='" + HttpUtility.HtmlEncode(makeUrl) + "'>" + fProperty.Property + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
                     }
 
-                    // Dictionary.Add throws if the same property guid appears twice in pname.
                     filterDictionary.Add(arrFields[i], arrValues[i]);
 
                 }
@@ -722,17 +726,17 @@ namespace eStore.UI
                     {
                         // The list and its total are always written together. A later hit reads
                         // the total back from the companion key.
-                        Cache["listProducts" + categoryID + pureModuleId] = eStoreProducts;
-                        Cache["totalRecords" + categoryID + pureModuleId] = totalRecords;
+                        Cache["listProducts" + categoryID + "_" + moduleId + "_" + pureModuleId] = eStoreProducts;
+                        Cache["totalRecords" + categoryID + "_" + moduleId + "_" + pureModuleId] = totalRecords;
                     }
                 }
                 else
                 {
                     if (useCache)
                     {
-                        // Reached only on a cache hit, and it relies on the total having been
-                        // stored next to the list.
-                        totalRecords = Convert.ToInt32(Cache["totalRecords" + categoryID + pureModuleId].ToString());
+                        // Reached only on a cache hit. The total is stored next to the list; the
+                        // list's own count, which it equals, stands in when that entry is gone.
+                        totalRecords = Convert.ToInt32(Cache["totalRecords" + categoryID + "_" + moduleId + "_" + pureModuleId] ?? eStoreProducts.Count);
                     }
                 }
             }
@@ -747,11 +751,12 @@ namespace eStore.UI
                 // give 1 page, because integer division truncates -1 / 6 to 0.
                 int totalpages = (totalRecords - 1) / pageSize + 1;
                 // A page index left over from a larger list or a smaller page size is reset to the
-                // first page on both pagers.
+                // first page on both pagers and the list.
                 if (totalpages < cpItems.CurrentIndex)
                 {
                     cpItems.CurrentIndex = 1;
                     cpItemsTop.CurrentIndex = 1;
+                    pageNumber = 1;
                 }
 
                 // Pagers appear only when the records do not fit on one page.

@@ -32,9 +32,16 @@ namespace eStore.Tests
         [Fact]
         public void StoreModuleLoadsItsListAndTheServiceReturnsAPageOfTheStoresProducts()
         {
-            string html = Browser.Admin().Get(StorePage).Html;
+            Browser admin = Browser.Admin();
+            WebPage page = admin.Get(StorePage);
+            string html = page.Html;
             Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", html);
             Assert.Contains("/eStore/AdminProductEdit.aspx?pageid=9&amp;mid=1\"", html);
+            // A postback of another module on the page (the search module's store list) keeps the list and its drop-downs.
+            html = admin.PostBack(page, "ddlModules").Html;
+            Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1', '1', pageSizeValue, sortValue", html);
+            Assert.Matches("class=\"ddlpagesize\">\\s*<option selected=\"selected\" value=\"6\">6</option>", html);
+            Assert.Contains("<option value=\"pricedesc\">", html);
             var (store, module) = Db.Store();
             int cat = Db.Category(module, "c");
             Db.Product(store, cat, "pa", 20);
@@ -135,6 +142,32 @@ namespace eStore.Tests
 
             string empty = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + Db.Category(1, "empty")).Html;
             Assert.Contains("No products found.", empty);
+        }
+
+        [Fact]
+        public void ServerSideListKeepsThePagersPageWhenTheSortChanges()
+        {
+            int cat = Db.Category(1, Db.Unique("cat"));
+            var names = new List<string>();
+            for (int i = 1; i <= 7; i++)
+            {
+                names.Add(Db.Unique("p" + i));
+                Db.Product(Db.StoreGuid, cat, names[i - 1], i * 10);
+            }
+            var browser = new Browser();
+            WebPage page = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + cat);
+            page = browser.PostBack(page, "cpItems", "2");
+            Assert.Contains(">" + names[6] + "<", page.Html);
+            Assert.Contains("<span class=\"pageinfo\">2 / 2</span>", page.Html);
+
+            page = browser.PostBack(page, "ddlSort", "", new Dictionary<string, string> { { "ddlSort", "pricedesc" } });
+
+            Assert.Contains("<span class=\"pageinfo\">2 / 2</span>", page.Html);
+            Assert.Contains(">" + names[0] + "<", page.Html);
+            Assert.DoesNotContain(">" + names[6] + "<", page.Html);
+            page = browser.PostBack(page, "ddlPageSize", "", new Dictionary<string, string> { { "ddlPageSize", "12" } });
+            Assert.DoesNotContain("class=\"pageinfo\"", page.Html);
+            Assert.Matches(">" + names[6] + "<.*>" + names[0] + "<", page.Html.Replace("\n", " "));
         }
 
         [Fact]
