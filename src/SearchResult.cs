@@ -361,10 +361,10 @@ namespace eStore.UI
                  {
                      if (propertyValue.PropertyGuid == property.Guid)
                      {
-                         // Property name and value go into the HTML unencoded.
+                         // Property name and value go into the HTML encoded.
                          return
-                                 @"<div class='settingrow'><p> <span class='title'>" + property.Property +
-                                 "</span><span class='value'>" + propertyValue.PropertyValue + "</span></p></div>";
+                                 @"<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(property.Property) +
+                                 "</span><span class='value'>" + Server.HtmlEncode(propertyValue.PropertyValue) + "</span></p></div>";
                      }
                  }
              }

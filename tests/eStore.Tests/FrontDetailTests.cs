@@ -62,6 +62,19 @@ namespace eStore.Tests
         }
 
         [Fact]
+        public void SearchResultShowsAPropertysNameAndValueAsText()
+        {
+            string key = Db.Unique("prop");
+            int cat = Db.Category(1, Db.Unique("cat"));
+            Guid size = Db.Property(1, cat, "Size <i>cm</i>");
+            Db.Value(1, Product(key, 10, cat), size, "<b>Big</b>");
+
+            string html = new Browser().Get("/eStoreLoader/SearchResult.aspx?pageid=9&mid=1&key=" + key + "&sct=-1&sp=-1&ep=-1").Html;
+
+            Assert.Contains("<span class='title'>Size &lt;i&gt;cm&lt;/i&gt;</span><span class='value'>&lt;b&gt;Big&lt;/b&gt;</span>", html);
+        }
+
+        [Fact]
         public void DetailShowsNamePriceCategoryPropertiesAndSimilarProducts()
         {
             string category = Db.Unique("cat"), name = Db.Unique("detail");
