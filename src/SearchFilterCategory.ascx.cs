@@ -83,11 +83,7 @@ namespace eStore.UI
         {
             LoadSettings();
 
-            if (!Page.IsPostBack)
-            {
-                // Script is registered only on the first request, not on postbacks.
-                SetupScript();
-            }
+            SetupScript();
         }
 
         private void LoadSettings()

@@ -44,10 +44,7 @@ namespace eStore.UI
                 pnlContainer.CssClass += " hideme efilter";
             }
 
-            if (!Page.IsPostBack)
-            {
-                PopulateControls();
-            }
+            PopulateControls();
         }
 
         private void PopulateControls()

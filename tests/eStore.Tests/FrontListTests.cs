@@ -116,6 +116,12 @@ namespace eStore.Tests
             Assert.Contains("\"Text\":\"1\"", list);
             Assert.Contains(">" + red + "<", list);
             Assert.DoesNotContain(blue, list);
+
+            // A postback of the page (the search box's store list) keeps the filter and its script.
+            var browser = new Browser();
+            WebPage back = browser.PostBack(browser.Get(StorePage + "?catid=" + cat), "ddlModules");
+            Assert.Contains("hiddenfiltervalue", back.Html);
+            Assert.Matches("eStoreAjaxStart\\('[^']*pnlProperty'\\)", back.Html);
         }
 
         [Fact]
