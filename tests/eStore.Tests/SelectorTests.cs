@@ -52,6 +52,30 @@ namespace eStore.Tests
         }
 
         [Fact]
+        public void TheSettingSavesAStoreOnNoPageAndNothingWhenTheSiteHasNoStore()
+        {
+            var loose = StoreModule();
+            Db.Scalar("delete from mp_pagemodules where moduleid = @m", "m", loose.module);
+            Guid aside = Guid.NewGuid();
+            Browser admin = Browser.Admin();
+            try
+            {
+                admin.Post(admin.Get("/Admin/ModuleSettings.aspx?mid=2&pageid=9"), "btnSave",
+                    new Dictionary<string, string> { { "ddlModule", loose.module.ToString() } });
+                Assert.Equal(loose.module + "--1", Db.Scalar(Setting));
+                // With no store module in the site the list is empty, and the save stores no store.
+                Db.Scalar("update mp_modules set featureguid = @a where featureguid = '699c9a81-3238-4b6b-840a-771efd8d3b63'", "a", aside);
+                admin.Post(admin.Get("/Admin/ModuleSettings.aspx?mid=2&pageid=9"), "btnSave");
+                Assert.Equal("", Db.Scalar(Setting));
+            }
+            finally
+            {
+                Db.Scalar("update mp_modules set featureguid = '699c9a81-3238-4b6b-840a-771efd8d3b63' where featureguid = @a", "a", aside);
+                Db.Scalar("update mp_modulesettings set settingvalue = '1-9' where moduleid = 2 and settingname = 'eStoreLoaderSelectorSetting'");
+            }
+        }
+
+        [Fact]
         public void DeletingAStoreModuleRemovesItsStoreDataAndMeta()
         {
             var gone = StoreModule();

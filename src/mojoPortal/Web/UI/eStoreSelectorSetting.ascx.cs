@@ -65,12 +65,13 @@ namespace mojoPortal.Web.UI
 
             selectedValue = ddlModule.SelectedValue;
 
-            // The page id is looked up from the selected module. An empty selection makes
-            // int.Parse throw, and a module on no page leaves Rows[0] missing.
+            // The page id is looked up from the selected module. With no module listed nothing is
+            // stored, and a module on no page gets page id -1.
+            if (selectedValue.Equals(string.Empty)) { return; }
             DataTable dt = Module.GetPageModulesTable(int.Parse(selectedValue));
 
 
-            selectedValue = selectedValue + "-" + dt.Rows[0]["PageID"].ToString();
+            selectedValue = selectedValue + "-" + (dt.Rows.Count > 0 ? dt.Rows[0]["PageID"].ToString() : "-1");
 
 
         }
