@@ -77,9 +77,9 @@ namespace eStore.UI
             sb.Append("unique: true, ");
             sb.Append("persist: 'cookie'});});");
             sb.Append("</script>");
-            if (!Page.ClientScript.IsStartupScriptRegistered(typeof(System.Web.UI.Page), "eStoreMenuTreeView"))
+            if (!Page.ClientScript.IsStartupScriptRegistered(typeof(System.Web.UI.Page), "eStoreMenuTreeView" + ModuleId))
             {
-                Page.ClientScript.RegisterStartupScript(typeof(System.Web.UI.Page), "eStoreMenuTreeView", sb.ToString());
+                Page.ClientScript.RegisterStartupScript(typeof(System.Web.UI.Page), "eStoreMenuTreeView" + ModuleId, sb.ToString());
             }
         }
         private void SetupScript()

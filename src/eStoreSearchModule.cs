@@ -173,8 +173,8 @@ namespace eStore.UI
             this.BindSearchType();
             this.BindProductCategories();
             if (!string.IsNullOrEmpty(searchKeyword)) txtKeySearch.Text = searchKeyword;
-            // The int's string is never empty, so this always runs; it fails if the category id
-            // from the query string is not in the list.
+            // The int's string is never empty, so this always runs; a category id from the query
+            // string that is not in the list selects nothing, so the first item stays shown.
             if (!string.IsNullOrEmpty(searchCategory.ToString())) ddlProductCategories.SelectedValue = searchCategory.ToString();
             // Maps the "ep" value back to its band; any other end price leaves the default
             // selection.
@@ -275,7 +275,7 @@ namespace eStore.UI
         {
             config = new eStoreConfiguration(Settings);
             siteSettings = CacheHelper.GetCurrentSiteSettings();
-            pnlContainer.CssClass += config.CustomCssClassSetting;
+            if (!Page.IsPostBack) { pnlContainer.CssClass += " " + config.CustomCssClassSetting; }
             searchKeyword = WebUtils.ParseStringFromQueryString("key", searchKeyword);
             searchCategory = WebUtils.ParseInt32FromQueryString("sct", searchCategory);
             startPrice = WebUtils.ParseInt32FromQueryString("sp", startPrice);            
