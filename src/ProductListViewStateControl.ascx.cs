@@ -462,10 +462,10 @@ namespace eStore.UI
 
                 sb.Append("<tr>");
                 sb.Append("<td class='property'>");
-                sb.Append(thisProperty.Property);
+                sb.Append(HttpUtility.HtmlEncode(thisProperty.Property));
                 sb.Append("</td>");
                 sb.Append("<td class='value'>");
-                sb.Append(prop.PropertyValue);
+                sb.Append(HttpUtility.HtmlEncode(prop.PropertyValue));
                 sb.Append("</td>");
                 sb.Append("</tr>");
 
@@ -674,11 +674,11 @@ namespace eStore.UI
                     // remove link is active.
                     if (i == arrFields.Count() - 1)
                     {
-                        ltrBreadcrumb.Text += " >> <a class='unselectedcrumb'>" + fProperty.Property + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
+                        ltrBreadcrumb.Text += " >> <a class='unselectedcrumb'>" + HttpUtility.HtmlEncode(fProperty.Property) + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
                     }
                     else
                     {
-                        ltrBreadcrumb.Text += " >> <a class='selectedcrumb' href='" + HttpUtility.HtmlEncode(makeUrl) + "'>" + fProperty.Property + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
+                        ltrBreadcrumb.Text += " >> <a class='selectedcrumb' href='" + HttpUtility.HtmlEncode(makeUrl) + "'>" + HttpUtility.HtmlEncode(fProperty.Property) + ": " + encodedValue + "</a><sup> (<a class='selectedcrumb' href='" + encodedRemoveFilterUrl + "'>x</a>) </sup>";
                     }
 
                     filterDictionary.Add(arrFields[i], arrValues[i]);
@@ -806,7 +806,7 @@ namespace eStore.UI
                 {
                     if (value.PropertyGuid == property.Guid)
                     {
-                        return "<div class='settingrow'><p> <span class='title'>" + property.Property + "</span>" + "<span class='value'>" + value.PropertyValue + "</span>" + "</p></div>";
+                        return "<div class='settingrow'><p> <span class='title'>" + HttpUtility.HtmlEncode(property.Property) + "</span>" + "<span class='value'>" + HttpUtility.HtmlEncode(value.PropertyValue) + "</span>" + "</p></div>";
                     }
                 }
             }

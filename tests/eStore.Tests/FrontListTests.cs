@@ -136,12 +136,15 @@ namespace eStore.Tests
         {
             int cat = Db.Category(1, Db.Unique("cat"));
             string a = Db.Unique("a"), b = Db.Unique("b");
-            Db.Product(Db.StoreGuid, cat, a, 10);
+            Guid size = Db.Property(1, cat, "Size <i>cm</i>");
+            Db.Value(1, Db.Product(Db.StoreGuid, cat, a, 10), size, "<b>Big</b>");
             Db.Product(Db.StoreGuid, cat, b, 20);
             var browser = new Browser();
 
             WebPage page = browser.Get("/eStore/ProductRequireList.aspx?pageid=9&mid=1&catid=" + cat);
             Assert.Matches(">" + a + "<.*>" + b + "<", page.Html.Replace("\n", " "));
+            Assert.Contains("<span class='title'>Size &lt;i&gt;cm&lt;/i&gt;</span><span class='value'>&lt;b&gt;Big&lt;/b&gt;</span>", page.Html);
+            Assert.Contains("<td class='property'>Size &lt;i&gt;cm&lt;/i&gt;</td><td class='value'>&lt;b&gt;Big&lt;/b&gt;</td>", page.Html);
             Assert.Contains("<span class='value'>2</span>", page.Html);
             page = browser.PostBack(page, "ddlSort", "", new Dictionary<string, string> { { "ddlSort", "pricedesc" } });
             Assert.Matches(">" + b + "<.*>" + a + "<", page.Html.Replace("\n", " "));
