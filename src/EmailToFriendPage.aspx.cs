@@ -52,6 +52,7 @@ namespace eStore.UI
 
         private Guid productGuid;
         private Product product;
+        private static readonly ILog log = LogManager.GetLogger(typeof(EmailToFriendPage));
 
 
         #endregion
@@ -249,6 +250,8 @@ namespace eStore.UI
 
         private void btnSendNow_Click(object sender, EventArgs e)
         {
+            if (!Page.IsValid) { return; }
+
             string messageTemplate = ResourceHelper.GetMessageTemplate(currencyCulture, "EmailToFriend.config");
             SmtpSettings smtpSettings = SiteUtils.GetSmtpSettings();
             string emailToFriendSubject = String.Format(eStoreResources.EmailToSubject, siteUser.Name, SiteInfo.SiteName);
@@ -305,8 +308,10 @@ namespace eStore.UI
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                log.Error(ex);
+                return;
             }
             WebUtils.SetupRedirect(this, Request.Url + "&s=c");
         }

@@ -102,10 +102,19 @@ namespace eStore.Tests
             string path = "/eStore/EmailToFriend.aspx?pageid=9&mid=1&g=" + product;
             Assert.Equal("/Secure/Login.aspx", new Browser().Get(path).Url.AbsolutePath);
             var browser = Browser.Customer();
+            Func<WebPage, int, Dictionary<string, string>> fields = (page, wrong) =>
+            {
+                Match sum = Regex.Match(page.Html, "<label for=\"([^\"]+)\">(\\d+) \\+ (\\d+) = </label>");
+                return new Dictionary<string, string> { { "txtEmailTo", "one@friend.example;two@friend.example" }, { "txtMessage", note },
+                    { sum.Groups[1].Value, (int.Parse(sum.Groups[2].Value) + int.Parse(sum.Groups[3].Value) + wrong).ToString() } };
+            };
 
-            WebPage sent = browser.Post(browser.Get(path), "btnSendNow",
-                new Dictionary<string, string> { { "txtEmailTo", "one@friend.example;two@friend.example" }, { "txtMessage", note } });
+            WebPage form = browser.Get(path), refused = browser.Post(form, "btnSendNow", fields(form, 1));
+            Assert.DoesNotContain("&s=c", refused.Url.Query);
+            Assert.Contains("class=\"captchaerror\"", refused.Html);
+            Assert.DoesNotContain(Site.Mails(), m => m.Contains(note));
 
+            WebPage sent = browser.Post(refused, "btnSendNow", fields(refused, 0));
             Assert.EndsWith("&s=c", sent.Url.Query);
             var mails = Site.Mails().Where(m => m.Contains("@friend.example"))
                 .Where(m => m.Contains(note)).ToList();
