@@ -180,6 +180,18 @@ namespace eStore.UI
             grdOrders.DataBind();
         }
 
+        private void grdPointDiscount_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        {
+            grdPointDiscount.PageIndex = e.NewPageIndex;
+            BindGrid();
+        }
+
+        private void grdOrders_PageIndexChanging(object sender, GridViewPageEventArgs e)
+        {
+            grdOrders.PageIndex = e.NewPageIndex;
+            BindGridOrder();
+        }
+
         private void PopulateLabels()
         {
             moduleTitle.Header = Resources.eStoreResources.UserPointHeading;
@@ -312,6 +324,8 @@ namespace eStore.UI
 
             // Page_Load is attached here rather than by auto-wiring, so it runs once after OnInit.
             Load += new EventHandler(Page_Load);
+            grdPointDiscount.PageIndexChanging += new GridViewPageEventHandler(grdPointDiscount_PageIndexChanging);
+            grdOrders.PageIndexChanging += new GridViewPageEventHandler(grdOrders_PageIndexChanging);
             SuppressPageMenu();
             SuppressGoogleAds();
         }

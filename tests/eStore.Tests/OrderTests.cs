@@ -86,6 +86,27 @@ namespace eStore.Tests
         }
 
         [Fact]
+        public void PointsPageShowsTheNextTenOrdersOnItsPagerLink()
+        {
+            DateTime latest = DateTime.UtcNow.AddYears(100);
+            Guid[] orders = Enumerable.Range(0, 11).Select(i => Order(Customer, 100000, "completed", latest.AddMinutes(i))).ToArray();
+            try
+            {
+                var browser = Browser.Customer();
+                WebPage first = browser.Get("/eStore/UserPoint.aspx?pageid=9&mid=1");
+                Assert.Contains(orders[1].ToString(), first.Html);
+                Assert.DoesNotContain(orders[0].ToString(), first.Html);
+                WebPage second = browser.PostBack(first, "grdOrders", "Page$2");
+                Assert.Contains(orders[0].ToString(), second.Html);
+                Assert.DoesNotContain(orders[1].ToString(), second.Html);
+            }
+            finally
+            {
+                foreach (Guid order in orders) { Db.Scalar("delete from ud_eStoreOrder where orderguid = @o", "o", order); }
+            }
+        }
+
+        [Fact]
         public void OrderAndPointPagesSendVisitorsToSignIn()
         {
             var visitor = new Browser();
