@@ -39,6 +39,7 @@ namespace eStore.UI
         protected int moduleId = -1;
         private eStore.Business.eStoreDB repository = new eStore.Business.eStoreDB();
         protected Guid cartguid = new Guid("F3B0B6BC-CEE0-4B01-8B65-0DB5F8241737");
+        private bool mailFailed = false;
 
         #region OnInit
         override protected void OnInit(EventArgs e)
@@ -67,6 +68,11 @@ namespace eStore.UI
             {
                 SendConfirmEmail(currencyCulture, TransporterSubject, TransporterBody);
             }
+            if (mailFailed)
+            {
+                lblError.Text = Resources.eStoreResources.TransactionErrorMessage;
+                return;
+            }
 
             repository.ClearCartProduct(cartguid);
             Response.Redirect("/estore/thankyou.aspx");
@@ -75,6 +81,7 @@ namespace eStore.UI
         public string EngToVNDate(string EngDate)
         {
             string[] ResultDate = EngDate.Split('/');
+            if (ResultDate.Length < 3) { return EngDate; }
             return ResultDate[1] + "/" + ResultDate[0] + "/" + ResultDate[2];
         }
 
@@ -107,6 +114,12 @@ namespace eStore.UI
             }
             catch (Exception)
             {
+                mailFailed = true;
+            }
+            finally
+            {
+                objMail.Dispose();
+                smtp.Dispose();
             }
         }
 

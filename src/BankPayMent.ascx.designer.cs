@@ -39,6 +39,7 @@ namespace eStore.UI
         protected mojoPortal.Web.Controls.DatePickerControl datDatePayment;
         protected mojoPortal.Web.UI.mojoButton btnBack;
         protected System.Web.UI.WebControls.Button btnFeedBack;
+        protected System.Web.UI.WebControls.Label lblError;
         protected System.Web.UI.WebControls.Literal litStep3;
         protected System.Web.UI.HtmlControls.HtmlGenericControl divBankList;
         protected System.Web.UI.WebControls.Label lblMainCompany;

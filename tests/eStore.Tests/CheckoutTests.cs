@@ -65,7 +65,12 @@ namespace eStore.Tests
             Dictionary<string, string> fields = Invoice("An");
             fields["lstBankPaying"] = bankId.ToString();
             fields["datDatePayment"] = "12/25/2030";
-            WebPage done = shopper.Post(form, "btnFeedBack", fields);
+            fields["txtEmail"] = "buyer.example.com";
+            WebPage failed = shopper.Post(form, "btnFeedBack", fields);
+            Assert.Contains("An error occurred while processing the transaction.", failed.Html);
+            Assert.Equal(1L, Items(cart));
+            fields["txtEmail"] = "buyer@example.com";
+            WebPage done = shopper.Post(failed, "btnFeedBack", fields);
             Assert.Contains("Thank you for your order.", done.Html);
             string mail = Site.Mails().Single(m => m.Contains(name));
             Assert.Contains("<td>" + bank + "</td>", mail);

@@ -41,7 +41,8 @@
 <div id="divDatePayment" runat="server" class="settingrow"><portal:SiteLabel ID="SiteLabel9" runat="server" Text="<%$ Resources:eStoreResources, DatePayment %>" />
 <portal:DatePickerControl ID="datDatePayment" runat="server" /></div>
 <div class="settingrow"><portal:mojoButton ID="btnBack" runat="server" Text="<%$ Resources:eStoreResources, BackButtonLabel %>" CausesValidation="false" />
-<asp:Button ID="btnFeedBack" runat="server" Text="<%$ Resources:eStoreResources, FinishButtonLabel %>" /></div>
+<asp:Button ID="btnFeedBack" runat="server" Text="<%$ Resources:eStoreResources, FinishButtonLabel %>" />
+<asp:Label ID="lblError" runat="server" CssClass="txterror" EnableViewState="false" /></div>
 <div class="step"><asp:Literal ID="litStep3" runat="server" /></div>
 <div id="divBankList" runat="server" class="banklist"><asp:Label ID="lblMainCompany" runat="server" />
 <asp:Label ID="lblMainCompany2" runat="server" />
