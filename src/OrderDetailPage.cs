@@ -159,17 +159,17 @@ namespace eStore.UI
             sb.Append("$(document).ready(function(){");
             sb.Append("var name = '';");
             sb.Append("$('.cartgrid .items').each(function (index) {");
-            sb.Append("name += ' | ' + $(this).children('td:first').html();");
+            sb.Append("name += ' | ' + $(this).children('td:first').text();");
             sb.Append("});");
             sb.Append("var price = $('.discountprice').text();");
             sb.Append("price = price.replace(/[\\D]+/g, '');");
             if (!String.IsNullOrEmpty(emailNL))
             {
-                sb.Append("$('#NL').attr('href', 'https://www.nganluong.vn/button_payment.php?receiver=" + emailNL + "&product_name=' + name + '&price=' + price + '&return_url=" + SiteRoot + "&comments=');");
+                sb.Append("$('#NL').attr('href', 'https://www.nganluong.vn/button_payment.php?receiver=" + emailNL + "&product_name=' + encodeURIComponent(name) + '&price=' + price + '&return_url=" + SiteRoot + "&comments=');");
             }
             if (!String.IsNullOrEmpty(emailBK))
             {
-                sb.Append("$('#BK').attr('href', 'https://www.baokim.vn/payment/customize_payment/product?business=" + emailBK + "&product_name=' + name + '&product_price=' + price + '&product_quantity=1&total_amount=' + price);");
+                sb.Append("$('#BK').attr('href', 'https://www.baokim.vn/payment/customize_payment/product?business=" + emailBK + "&product_name=' + encodeURIComponent(name) + '&product_price=' + price + '&product_quantity=1&total_amount=' + price);");
             }
             sb.Append("});");
 
