@@ -529,9 +529,9 @@ namespace eStore.UI
             //image url is not required for eStore
             category.ImageUrl = string.Empty;
 
-            // Only -1, the default when "catid" is absent, inserts a new category; any other value
-            // updates the one already loaded.
-            if (categoryID.Equals(-1))
+            // A category that was not loaded (no "catid", the placeholder's 0 or an id of no record)
+            // is inserted; a loaded one is updated in place.
+            if (category.CategoryID.Equals(0))
             {
                 repository.InserteStoreCategory(category);
             }

@@ -32,6 +32,13 @@ namespace eStore.Tests
             }
             admin.Post(page, "btnSaveProperty", new Dictionary<string, string> { { "txtProperty", property + "2" } });
             Assert.Equal(property + "2", Db.Scalar("select string_agg(property, ',') from ud_eStoreProperty where categoryid = @c", "c", id));
+
+            page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
+            string edit = page.Name("ibtnEdit");
+            page = admin.Post(page, null, new Dictionary<string, string> { { edit + ".x", "1" }, { edit + ".y", "1" } });
+            Assert.Contains("catid=0", page.Url.Query);
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name + "2" } });
+            Assert.Equal(1L, Db.Scalar("select count(*) from ud_eStoreCategory where moduleid = 1 and name = @n", "n", name + "2"));
         }
 
         [Fact]
