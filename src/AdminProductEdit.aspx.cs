@@ -887,9 +887,9 @@ namespace eStore.UI
             }
 
             decimal productPrice = 0;
-            // A price that does not parse is saved as 0; IsValidForSave checks with currency
-            // styles but this parse uses default number styles.
-            Decimal.TryParse(txtPrice.Text, out productPrice);
+            // Parsed as IsValidForSave checks it, with currency styles, so a price with the currency
+            // symbol keeps its value.
+            Decimal.TryParse(txtPrice.Text, NumberStyles.Currency, currencyCulture, out productPrice);
             product.Price = productPrice;
 
             if (!string.IsNullOrEmpty(ddTaxClassGuid.SelectedValue))

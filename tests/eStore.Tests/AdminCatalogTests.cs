@@ -75,6 +75,10 @@ namespace eStore.Tests
 
             admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product), "btnSave");
             Assert.Equal("<p>Warm <b>light</b></p>", Db.Scalar("select description from ud_eStoreProduct where guid = @g", "g", product));
+
+            admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product), "btnSave",
+                new Dictionary<string, string> { { "txtPrice", "13,5 \u20ab" } });
+            Assert.Equal("13.5", Db.Scalar("select price::text from ud_eStoreProduct where guid = @g", "g", product));
         }
 
         [Fact]
