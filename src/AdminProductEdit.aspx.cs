@@ -692,19 +692,19 @@ namespace eStore.UI
                 {
                     if (product.CategoriesID != string.Empty)
                     {
-                        // CategoriesID holds IDs joined by ';', as built in Save; FindByValue
-                        // returns null for an ID no longer listed.
+                        // CategoriesID holds IDs joined by ';', as built in Save; an ID no longer
+                        // listed (its category was deleted) is skipped.
                         string[] strSelectedValues = product.CategoriesID.Split(';');
 
                         foreach (string str in strSelectedValues)
                         {
-                            if (str != string.Empty)
+                            if (str != string.Empty && lbCategory.Items.FindByValue(str) != null)
                             {
                                 lbCategory.Items.FindByValue(str).Selected = true;
                             }
                         }
                     }
-                    else
+                    else if (lbCategory.Items.FindByValue(product.CategoryID.ToString()) != null)
                     {
                         lbCategory.Items.FindByValue(product.CategoryID.ToString()).Selected = true;
                     }

@@ -82,6 +82,23 @@ namespace eStore.Tests
         }
 
         [Fact]
+        public void ProductEditOpensWhenItsCategoryWasDeleted()
+        {
+            int category = Db.Category(1, Db.Unique("cat")), deleted = Db.Category(1, Db.Unique("cat"));
+            string[] names = { Db.Unique("prod"), Db.Unique("prod") };
+            Guid[] products = { Db.Product(Db.StoreGuid, deleted, names[0], 5m),
+                Db.Product(Db.StoreGuid, category, names[1], 5m, "categoriesid", category + ";" + deleted) };
+            Db.Scalar("delete from ud_eStoreCategory where categoryid = @c", "c", deleted);
+            Browser admin = Browser.Admin();
+            for (int i = 0; i < products.Length; i++)
+            {
+                WebPage page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + products[i]);
+                Assert.Equal(System.Net.HttpStatusCode.OK, page.Status);
+                Assert.Contains("value=\"" + names[i] + "\"", page.Html);
+            }
+        }
+
+        [Fact]
         public void ProductGridFiltersByCategoryAndTogglesVisibility()
         {
             int shown = Db.Category(1, Db.Unique("cat")), other = Db.Category(1, Db.Unique("cat"));
