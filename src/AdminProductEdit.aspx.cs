@@ -265,10 +265,10 @@ namespace eStore.UI
                             if (item.PropertyDef.Length > 0)
                             {
                                 DropDownList ddl1 = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
-                                if (ddl1 != null)
+                                // A stored value no longer among the split PropertyDef items is not
+                                // set (the .NET list throws on it); the first item stays selected.
+                                if (ddl1 != null && ddl1.Items.FindByValue(itemvalue.PropertyValue) != null)
                                 {
-                                    // Setting SelectedValue to text that is not among the split
-                                    // PropertyDef items throws.
                                     ddl1.SelectedValue = itemvalue.PropertyValue;
                                 }
                             }
