@@ -870,8 +870,8 @@ namespace eStore.UI
             }
             else
             {
-                // Text that does not parse leaves quantity at 0, not -1.
-                Int32.TryParse(txtQuantity.Text, out quantity);
+                // Text that does not parse means no limit, as an empty box does.
+                if (!Int32.TryParse(txtQuantity.Text, out quantity)) quantity = -1;
             }
 
             product.MaxPerOrder = quantity;
