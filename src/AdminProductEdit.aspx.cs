@@ -1556,6 +1556,7 @@ namespace eStore.UI
             }
 
             bool success = false;
+            System.Drawing.Image img = null;
             int thumbWidth = 0;
             int thumbHeight = 0;
             fileName = string.Empty;
@@ -1591,9 +1592,8 @@ namespace eStore.UI
                 string fileGuid = Guid.NewGuid().ToString().Replace("-", "").ToUpper();
 
                 //Save file thumbnail
-                System.Drawing.Image img = System.Drawing.Image.FromStream(file.InputStream);
-                // The image is decoded before the stream is closed.
-                file.InputStream.Close();
+                // The image reads from its stream for its whole life; both are released in finally.
+                img = System.Drawing.Image.FromStream(file.InputStream);
 
                 int thumbMaxWidth;
                 int.TryParse(ConfigurationManager.AppSettings["eStoreImageMaxThumbnailWidth"], out thumbMaxWidth);
@@ -1652,6 +1652,10 @@ namespace eStore.UI
             }
             catch
             {
+            }
+            finally
+            {
+                if (img != null) { img.Dispose(); file.InputStream.Close(); }
             }
 
             return success;
@@ -1804,6 +1808,7 @@ namespace eStore.UI
             }
 
             bool success = false;
+            System.Drawing.Image img = null;
             int thumbWidth = 0;
             int thumbHeight = 0;
             fileName = string.Empty;
@@ -1840,8 +1845,8 @@ namespace eStore.UI
                     string fileGuid = Guid.NewGuid().ToString().Replace("-", "").ToUpper();
 
                     //Save file thumbnail
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(nuImageUrl.FileContent);
-                    nuImageUrl.FileContent.Close();
+                    // The image reads from its stream for its whole life; both are released in finally.
+                    img = System.Drawing.Image.FromStream(nuImageUrl.FileContent);
 
                     int imageMaxWidth;
                     int.TryParse(ConfigurationManager.AppSettings["eStoreImageMaxWidth"], out imageMaxWidth);
@@ -1908,6 +1913,10 @@ namespace eStore.UI
             {
                 lblImageUrlError.Visible = true;
                 lblImageUrlError.Text = ex.Message;
+            }
+            finally
+            {
+                if (img != null) { img.Dispose(); nuImageUrl.FileContent.Close(); }
             }
 
             return success;
