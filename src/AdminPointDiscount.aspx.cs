@@ -368,6 +368,8 @@ namespace eStore.UI
 
         private void btnSave_Click(object sender, EventArgs e)
         {
+            // The button validates the form before this runs; invalid input is not saved.
+            if (!Page.IsValid) { return; }
             Save();
             Refresh();
 
