@@ -120,8 +120,9 @@ namespace eStore.UI
                     ud_eStoreOrder order = db.OrderGetOne(relorder);
                     SiteUser user = new SiteUser(siteSettings, reluser);
                     ud_eStorePoint point = db.PointGetOne(user.UserId);
+                    // An order already deleted (in another tab, say) is skipped; the others still go.
                     if (order == null)
-                        return;
+                        continue;
 
                     // The order is deleted before the points are changed. The point record was
                     // read above, so its balance is the one from before this deletion.
