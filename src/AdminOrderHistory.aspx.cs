@@ -158,8 +158,9 @@ namespace eStore.UI
             sortvalue = Convert.ToInt32(e.SortExpression);
             // Sort state lives only in the query string. The old query is stripped and rebuilt so
             // repeated sorts do not stack parameters.
-            string url = Request.UrlReferrer.ToString();
-            int i = Request.UrlReferrer.ToString().IndexOf("?");
+            // Without a referrer the postback's own address, the same page, is used.
+            string url = (Request.UrlReferrer ?? Request.Url).ToString();
+            int i = url.IndexOf("?");
 
             if (i != -1)
             {
