@@ -120,8 +120,9 @@ namespace eStore.UI
                     ud_eStoreOrder order = db.OrderGetOne(relorder);
                     SiteUser user = new SiteUser(siteSettings, reluser);
                     ud_eStorePoint point = db.PointGetOne(user.UserId);
+                    // An order already deleted (in another tab, say) is skipped; the others still go.
                     if (order == null)
-                        return;
+                        continue;
 
                     // The order is deleted before the points are changed. The point record was
                     // read above, so its balance is the one from before this deletion.
@@ -157,8 +158,9 @@ namespace eStore.UI
             sortvalue = Convert.ToInt32(e.SortExpression);
             // Sort state lives only in the query string. The old query is stripped and rebuilt so
             // repeated sorts do not stack parameters.
-            string url = Request.UrlReferrer.ToString();
-            int i = Request.UrlReferrer.ToString().IndexOf("?");
+            // Without a referrer the postback's own address, the same page, is used.
+            string url = (Request.UrlReferrer ?? Request.Url).ToString();
+            int i = url.IndexOf("?");
 
             if (i != -1)
             {

@@ -265,10 +265,10 @@ namespace eStore.UI
                             if (item.PropertyDef.Length > 0)
                             {
                                 DropDownList ddl1 = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
-                                if (ddl1 != null)
+                                // A stored value no longer among the split PropertyDef items is not
+                                // set (the .NET list throws on it); the first item stays selected.
+                                if (ddl1 != null && ddl1.Items.FindByValue(itemvalue.PropertyValue) != null)
                                 {
-                                    // Setting SelectedValue to text that is not among the split
-                                    // PropertyDef items throws.
                                     ddl1.SelectedValue = itemvalue.PropertyValue;
                                 }
                             }
@@ -692,19 +692,19 @@ namespace eStore.UI
                 {
                     if (product.CategoriesID != string.Empty)
                     {
-                        // CategoriesID holds IDs joined by ';', as built in Save; FindByValue
-                        // returns null for an ID no longer listed.
+                        // CategoriesID holds IDs joined by ';', as built in Save; an ID no longer
+                        // listed (its category was deleted) is skipped.
                         string[] strSelectedValues = product.CategoriesID.Split(';');
 
                         foreach (string str in strSelectedValues)
                         {
-                            if (str != string.Empty)
+                            if (str != string.Empty && lbCategory.Items.FindByValue(str) != null)
                             {
                                 lbCategory.Items.FindByValue(str).Selected = true;
                             }
                         }
                     }
-                    else
+                    else if (lbCategory.Items.FindByValue(product.CategoryID.ToString()) != null)
                     {
                         lbCategory.Items.FindByValue(product.CategoryID.ToString()).Selected = true;
                     }
@@ -870,8 +870,8 @@ namespace eStore.UI
             }
             else
             {
-                // Text that does not parse leaves quantity at 0, not -1.
-                Int32.TryParse(txtQuantity.Text, out quantity);
+                // Text that does not parse means no limit, as an empty box does.
+                if (!Int32.TryParse(txtQuantity.Text, out quantity)) quantity = -1;
             }
 
             product.MaxPerOrder = quantity;
@@ -887,9 +887,9 @@ namespace eStore.UI
             }
 
             decimal productPrice = 0;
-            // A price that does not parse is saved as 0; IsValidForSave checks with currency
-            // styles but this parse uses default number styles.
-            Decimal.TryParse(txtPrice.Text, out productPrice);
+            // Parsed as IsValidForSave checks it, with currency styles, so a price with the currency
+            // symbol keeps its value.
+            Decimal.TryParse(txtPrice.Text, NumberStyles.Currency, currencyCulture, out productPrice);
             product.Price = productPrice;
 
             if (!string.IsNullOrEmpty(ddTaxClassGuid.SelectedValue))
@@ -1556,6 +1556,7 @@ namespace eStore.UI
             }
 
             bool success = false;
+            System.Drawing.Image img = null;
             int thumbWidth = 0;
             int thumbHeight = 0;
             fileName = string.Empty;
@@ -1591,9 +1592,8 @@ namespace eStore.UI
                 string fileGuid = Guid.NewGuid().ToString().Replace("-", "").ToUpper();
 
                 //Save file thumbnail
-                System.Drawing.Image img = System.Drawing.Image.FromStream(file.InputStream);
-                // The image is decoded before the stream is closed.
-                file.InputStream.Close();
+                // The image reads from its stream for its whole life; both are released in finally.
+                img = System.Drawing.Image.FromStream(file.InputStream);
 
                 int thumbMaxWidth;
                 int.TryParse(ConfigurationManager.AppSettings["eStoreImageMaxThumbnailWidth"], out thumbMaxWidth);
@@ -1652,6 +1652,10 @@ namespace eStore.UI
             }
             catch
             {
+            }
+            finally
+            {
+                if (img != null) { img.Dispose(); file.InputStream.Close(); }
             }
 
             return success;
@@ -1804,6 +1808,7 @@ namespace eStore.UI
             }
 
             bool success = false;
+            System.Drawing.Image img = null;
             int thumbWidth = 0;
             int thumbHeight = 0;
             fileName = string.Empty;
@@ -1840,8 +1845,8 @@ namespace eStore.UI
                     string fileGuid = Guid.NewGuid().ToString().Replace("-", "").ToUpper();
 
                     //Save file thumbnail
-                    System.Drawing.Image img = System.Drawing.Image.FromStream(nuImageUrl.FileContent);
-                    nuImageUrl.FileContent.Close();
+                    // The image reads from its stream for its whole life; both are released in finally.
+                    img = System.Drawing.Image.FromStream(nuImageUrl.FileContent);
 
                     int imageMaxWidth;
                     int.TryParse(ConfigurationManager.AppSettings["eStoreImageMaxWidth"], out imageMaxWidth);
@@ -1908,6 +1913,10 @@ namespace eStore.UI
             {
                 lblImageUrlError.Visible = true;
                 lblImageUrlError.Text = ex.Message;
+            }
+            finally
+            {
+                if (img != null) { img.Dispose(); nuImageUrl.FileContent.Close(); }
             }
 
             return success;

@@ -32,6 +32,13 @@ namespace eStore.Tests
             }
             admin.Post(page, "btnSaveProperty", new Dictionary<string, string> { { "txtProperty", property + "2" } });
             Assert.Equal(property + "2", Db.Scalar("select string_agg(property, ',') from ud_eStoreProperty where categoryid = @c", "c", id));
+
+            page = admin.Get("/eStore/AdminCategoryEdit.aspx" + Query);
+            string edit = page.Name("ibtnEdit");
+            page = admin.Post(page, null, new Dictionary<string, string> { { edit + ".x", "1" }, { edit + ".y", "1" } });
+            Assert.Contains("catid=0", page.Url.Query);
+            admin.Post(page, "btnSave", new Dictionary<string, string> { { "txtName", name + "2" } });
+            Assert.Equal(1L, Db.Scalar("select count(*) from ud_eStoreCategory where moduleid = 1 and name = @n", "n", name + "2"));
         }
 
         [Fact]
@@ -68,6 +75,27 @@ namespace eStore.Tests
 
             admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product), "btnSave");
             Assert.Equal("<p>Warm <b>light</b></p>", Db.Scalar("select description from ud_eStoreProduct where guid = @g", "g", product));
+
+            admin.Post(admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + product), "btnSave",
+                new Dictionary<string, string> { { "txtPrice", "13,5 \u20ab" } });
+            Assert.Equal("13.5", Db.Scalar("select price::text from ud_eStoreProduct where guid = @g", "g", product));
+        }
+
+        [Fact]
+        public void ProductEditOpensWhenItsCategoryWasDeleted()
+        {
+            int category = Db.Category(1, Db.Unique("cat")), deleted = Db.Category(1, Db.Unique("cat"));
+            string[] names = { Db.Unique("prod"), Db.Unique("prod") };
+            Guid[] products = { Db.Product(Db.StoreGuid, deleted, names[0], 5m),
+                Db.Product(Db.StoreGuid, category, names[1], 5m, "categoriesid", category + ";" + deleted) };
+            Db.Scalar("delete from ud_eStoreCategory where categoryid = @c", "c", deleted);
+            Browser admin = Browser.Admin();
+            for (int i = 0; i < products.Length; i++)
+            {
+                WebPage page = admin.Get("/eStore/AdminProductEdit.aspx" + Query + "&product=" + products[i]);
+                Assert.Equal(System.Net.HttpStatusCode.OK, page.Status);
+                Assert.Contains("value=\"" + names[i] + "\"", page.Html);
+            }
         }
 
         [Fact]
