@@ -151,6 +151,7 @@ namespace eStore.UI
             cartLink.PageID = pageId;
             cartLink.ModuleID = moduleId;
             cartLink.Visible = config.ShowCartLinkSetting;
+            placeHolder.Controls.Add(cartLink);
 
         }//end loadsettings
 
@@ -200,17 +201,17 @@ namespace eStore.UI
 
             configCart = new eStoreCartConfiguration(Settings);
 
-            // In "m" mode the side panels are first turned off. The call below still runs
-            // afterwards with the configured flags.
+            // In "m" mode the side panels are turned off; otherwise they follow the configured
+            // flags.
             if (mode == "m")
             {
                 LoadSideContent(false, false, false, false, 0);
             }
-
-            
-
-            LoadSideContent(config.ShowLeftPanelSetting, config.ShowRightPanelSetting, config.ShowTopPanelSetting, config.ShowBottomPanelSetting,
-                config.ShowCenterPanelSetting);
+            else
+            {
+                LoadSideContent(config.ShowLeftPanelSetting, config.ShowRightPanelSetting, config.ShowTopPanelSetting, config.ShowBottomPanelSetting,
+                    config.ShowCenterPanelSetting);
+            }
 
             
             

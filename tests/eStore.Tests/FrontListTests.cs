@@ -80,6 +80,19 @@ namespace eStore.Tests
             Assert.Contains("/eStore/AdminDashboard.aspx?pageid=9&amp;mid=1\"", admin.Get("/eStore/ProductList.aspx?pageid=9&mid=1").Html);
             Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '" + cat + "', '9', '1'", html);
             Assert.Contains(">" + name + "</a>", Service("BindBreadcrumb", "{\"pageId\":9,\"moduleId\":1,\"categoryId\":" + cat + ",\"strArrProperty\":\"\"}"));
+
+            // With the cart link setting on, the page shows its own cart link; in mode m it has no side columns.
+            Db.Scalar("update mp_modulesettings set settingvalue = 'true' where moduleid = 1 and settingname = 'ShowCartLinkSetting'");
+            try
+            {
+                Assert.Matches("id=\"[^\"]*mainContent[^\"]*\" class=\"cartlink\" href=\"[^\"]*/eStore/Cart.aspx\\?pageid=9&amp;mid=1\"",
+                    admin.Get("/eStore/ProductList.aspx?pageid=9&mid=1&catid=" + cat).Html);
+            }
+            finally { Db.Scalar("update mp_modulesettings set settingvalue = 'false' where moduleid = 1 and settingname = 'ShowCartLinkSetting'"); }
+            Assert.Contains("class=\"center-bothmargins\"", html);
+            string mobile = admin.Get("/eStore/ProductList.aspx?pageid=9&mid=1&m=m&catid=" + cat).Html;
+            Assert.Contains("class=\"center-nomargins\"", mobile);
+            Assert.DoesNotContain("estoresearch", mobile);
         }
 
         [Fact]
