@@ -47,7 +47,7 @@ namespace eStore.UI
         #endregion
 
         /// <summary>
-        /// View state is off for this control, and products bind only on the first request.
+        /// View state is off for this control, so products bind on every request, postbacks too.
         /// </summary>
         protected override void OnInit(EventArgs e)
         {
@@ -60,12 +60,9 @@ namespace eStore.UI
         {
             LoadSettings();
             PopulateLabels();
-            if (!Page.IsPostBack)
+            if (ParamsAreValid())
             {
-                if (ParamsAreValid())
-                {
-                    BindProducts();
-                }
+                BindProducts();
             }
         }
 
@@ -250,7 +247,7 @@ namespace eStore.UI
            
             if (products != null) 
             {
-                dpItems.Visible = products.Count > pageSize;
+                dpItems.Visible = totalpages > pageSize;
             }
      
             // Zero pages shows the no-product message.
@@ -262,8 +259,8 @@ namespace eStore.UI
         }
 
         /// <summary>
-        /// Returns markup for only the first category property, in category order, that has a value
-        /// for the product. Returns empty when the category has no properties or none match.
+        /// Returns markup for each category property, in category order, that has a value for the
+        /// product. Returns empty when the category has no properties or none match.
         /// </summary>
         public string BindPropertyInfo(Guid productGuid, int catID)
         {
@@ -277,7 +274,7 @@ namespace eStore.UI
 
             var lstPropertyValue = dbPropertyValue.GetAllByProductGuid(productGuid);
 
-          
+            string html = string.Empty;
             foreach (var item in lstProperty)
             {
                 foreach (var item1 in lstPropertyValue)  
@@ -285,7 +282,7 @@ namespace eStore.UI
                     if (item1.PropertyGuid == item.Guid)
                     {
 
-                        return "<div class='settingrow'>"
+                        html += "<div class='settingrow'>"
                             + "<p> <span class='title'>" + item.Property + ": </span>"
                             + "<span class='value'>" + item1.PropertyValue + "</span></p>"
                             + "</div>";
@@ -294,7 +291,7 @@ namespace eStore.UI
                 }
 
             }
-            return string.Empty;
+            return html;
         }
 
 

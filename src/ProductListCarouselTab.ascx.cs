@@ -121,7 +121,7 @@ namespace eStore.UI
         {
             LoadSettings();
             PopulateLabels();
-            if ((!Page.IsPostBack) && (ParamsAreValid()))
+            if (ParamsAreValid())
             {
                 PopulateControls();
                 SetupScript();
@@ -143,7 +143,7 @@ namespace eStore.UI
                     if (i==0)
                         css += " selected";
                     string nameTab = "<span class='r'></span><span class='nametab' rel='" + i + "' onclick='ShowTab(" + i + ")'>"
-                        + item.Name  + "</span><span class='l'></span><span class='cleared'></span>";
+                        + Server.HtmlEncode(item.Name)  + "</span><span class='l'></span><span class='cleared'></span>";
                     temTab.Append("<li class='" + css + "'>" + nameTab + "</li>");
                     int totalslider = 0;
                     var alleStoreProdutSlider = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref totalslider);
@@ -258,17 +258,18 @@ namespace eStore.UI
                 return string.Empty;
 
             var dateProper = dbPropertyValue.GetAllByProductGuid(productGuid);
+            string html = string.Empty;
             foreach (var pro in dt)
             {
                 foreach (var at in dateProper)
                 {
                     if (at.PropertyGuid == pro.Guid)
                     {
-                        return "<div class='settingrow'><p> <span class='title'>" + pro.Property + ": </span><span class='value'>" + at.PropertyValue + "</span></p></div>";
+                        html += "<div class='settingrow'><p> <span class='title'>" + pro.Property + ": </span><span class='value'>" + at.PropertyValue + "</span></p></div>";
                     }
                 }
             }
-            return string.Empty;
+            return html;
         }
 
         public string GetPropertyInfo(object guid, object name, object price)
@@ -369,9 +370,9 @@ namespace eStore.UI
         #region GetTree
 
         /// <summary>
-        /// Renders top-level categories as "&lt;li&gt;id-name&lt;/li&gt;"; for example, 3 and Shoes
-        /// give "&lt;li&gt;3-Shoes&lt;/li&gt;". Each item is followed by a nested list of its
-        /// children.
+        /// Renders top-level categories as "&lt;li&gt;id-name&lt;/li&gt;" with the name HTML-encoded;
+        /// for example, 3 and Shoes give "&lt;li&gt;3-Shoes&lt;/li&gt;". Each item is followed by a
+        /// nested list of its children.
         /// </summary>
         protected string GetHtmlTree(int displayMode)
         {
@@ -387,7 +388,7 @@ namespace eStore.UI
                     // Invariant culture keeps ids as plain digits whatever the request culture.
                     html.Append(item.CategoryID.ToString(CultureInfo.InvariantCulture));
                     html.Append("-");
-                    html.Append(item.Name);
+                    html.Append(Server.HtmlEncode(item.Name));
                     html.Append("</li>");
 
                     RecursiveProductTreeHtmlLoop(html, item.CategoryID, lstAllCategory, displayMode);
@@ -418,7 +419,7 @@ namespace eStore.UI
                 htmlProductTree.Append("<li>");
                 htmlProductTree.Append(row.CategoryID.ToString(CultureInfo.InvariantCulture));
                 htmlProductTree.Append("-");
-                htmlProductTree.Append(row.Name);
+                htmlProductTree.Append(Server.HtmlEncode(row.Name));
                 htmlProductTree.Append("</li>");
                 RecursiveProductTreeHtmlLoop(htmlProductTree, row.CategoryID, allCategory, displayMode);
             }

@@ -158,5 +158,44 @@ namespace eStore.Tests
             Assert.Contains("class=\"estoreloader ", html);
             Assert.Contains("PopulateProductList('" + Db.StoreGuid + "', '-1', '9', '1'", html);
         }
+
+        [Fact]
+        public void LoaderModuleAsACarouselOrAsTabsShowsItsStoresProductsAlsoAfterAPostback()
+        {
+            var (store, module) = Db.Store();
+            int loader = Db.Store().module;
+            string category = Db.Unique("a<b>c");
+            int cat = Db.Category(module, category);
+            Guid colour = Db.Property(module, cat, "Colour"), size = Db.Property(module, cat, "Size");
+            Guid first = Db.Product(store, cat, Db.Unique("p1"), 10);
+            Db.Value(module, first, colour, "Red");
+            Db.Value(module, first, size, "Large");
+            Db.Product(store, cat, Db.Unique("p2"), 20);
+            string third = Db.Unique("p3");
+            Db.Product(store, cat, third, 30);
+            // Page "loader" holds a loader module of the new store's products (a carousel of 2 a page) and the search module 3.
+            Db.Insert("mp_pages", "pageid", "pageid", loader, "pageguid", Guid.NewGuid(), "siteid", 1, "pagename", "Loader " + loader, "sortorder", 100);
+            Db.Insert("mp_modules", "moduleid", "moduleid", loader, "moduleguid", Guid.NewGuid(), "siteid", 1, "featureguid", Guid.NewGuid(),
+                "featurename", "eStore Loader", "moduletitle", "Loader " + loader, "controlsrc", "~/eStore/Modules/eStoreLoaderModule.ascx");
+            Db.Insert("mp_pagemodules", "pageid", "pageid", loader, "moduleid", loader, "panename", "center");
+            Db.Insert("mp_pagemodules", "pageid", "pageid", loader, "moduleid", 3, "panename", "left");
+            Db.Scalar("insert into mp_modulesettings (moduleid, settingname, settingvalue) select @l, settingname, case settingname"
+                + " when 'eStoreLoaderSelectorSetting' then @s when 'PageSizeSetting' then '2' when 'UseSlideShowSettings' then 'true'"
+                + " when 'ShowPagerSetting' then 'true' else settingvalue end from mp_modulesettings where moduleid = 8", "l", loader, "s", module + "-" + loader);
+            var browser = new Browser();
+
+            WebPage carousel = browser.Get("/Default.aspx?pageid=" + loader);
+            Assert.Contains("<span class='value'>Red</span>", carousel.Html);
+            Assert.Contains("<span class='value'>Large</span>", carousel.Html);
+            Assert.Contains("_dpItems\"><span>1</span>", carousel.Html);
+            Assert.DoesNotContain(third, carousel.Html);
+            Assert.Contains("<span class='value'>Large</span>", browser.PostBack(carousel, "ddlModules").Html);
+
+            Db.Scalar("update mp_modulesettings set settingvalue = 'true' where moduleid = @l and settingname = 'UseTabSlideSettings'", "l", loader);
+            WebPage tabs = browser.Get("/Default.aspx?pageid=" + loader);
+            Assert.Contains(">" + category.Replace("<", "&lt;").Replace(">", "&gt;") + "</span>", tabs.Html);
+            Assert.DoesNotContain(category, tabs.Html);
+            Assert.Contains(">" + third + "</a>", browser.PostBack(tabs, "ddlModules").Html);
+        }
     }
 }
