@@ -34,17 +34,13 @@ namespace eStore.UI
 
         #region Event Handlers
         /// <summary>
-        /// Built only on the first request, not on postbacks; with view state off (see OnInit), the
-        /// list is not rebuilt on postback.
+        /// Built on every request, postbacks too, since view state is off (see OnInit).
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
 
-            if (!Page.IsPostBack)
-            {
-                PopulateRecentList();
+            PopulateRecentList();
 
-            }
         }
         #endregion
         #region Methods

@@ -121,11 +121,15 @@ namespace eStore.Tests
 
             for (int i = 0; i < 12; i++) { Product(name + i, 1000); browser.Get("/" + name + i + ".aspx"); }
 
-            string html = browser.Get("/store.aspx").Html;
-            int recent = html.IndexOf("productrecently");
-            string list = html.Substring(recent, html.IndexOf("cleared", recent) - recent);
-            Assert.Contains("'>" + name + "11</a>", list);
-            Assert.Equal(10, Regex.Matches(list, "'>" + name + "\\d+</a>").Count);
+            WebPage page = browser.Get("/store.aspx");
+            // The list stays when another module of the page posts back (the search module's store drop-down).
+            foreach (string html in new[] { page.Html, browser.PostBack(page, "ddlModules").Html })
+            {
+                int recent = html.IndexOf("productrecently");
+                string list = html.Substring(recent, html.IndexOf("cleared", recent) - recent);
+                Assert.Contains("'>" + name + "11</a>", list);
+                Assert.Equal(10, Regex.Matches(list, "'>" + name + "\\d+</a>").Count);
+            }
         }
 
         [Fact]
