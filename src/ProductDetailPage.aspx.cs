@@ -717,9 +717,9 @@ namespace eStore.UI
         {
             string thumbnailFileLarge = Utilities.GetRealImageUrl(thumbnailFile);
 
-            // product.Name goes into the title attribute as is; only the alt text in
-            // GetThumnailMarkup is encoded.
-            string result = "<a rel='cbg" + moduleId + "' title=\"" + product.Name + "\" href=\"" + path + thumbnailFileLarge + "\">" +
+            // product.Name is HTML-encoded for the title attribute, as the alt text in
+            // GetThumnailMarkup is.
+            string result = "<a rel='cbg" + moduleId + "' title=\"" + Server.HtmlEncode(product.Name) + "\" href=\"" + path + thumbnailFileLarge + "\">" +
                             GetThumnailMarkup(thumbnailFile, product.Name) + "</a>";
 
             return result;
