@@ -283,8 +283,8 @@ namespace eStore.UI
                     {
 
                         html += "<div class='settingrow'>"
-                            + "<p> <span class='title'>" + item.Property + ": </span>"
-                            + "<span class='value'>" + item1.PropertyValue + "</span></p>"
+                            + "<p> <span class='title'>" + Server.HtmlEncode(item.Property) + ": </span>"
+                            + "<span class='value'>" + Server.HtmlEncode(item1.PropertyValue) + "</span></p>"
                             + "</div>";
                     }
                   
@@ -336,10 +336,10 @@ namespace eStore.UI
 
                 sb.Append("<tr>");
                 sb.Append("<td class='property'>");
-                sb.Append(property.Property);
+                sb.Append(Server.HtmlEncode(property.Property));
                 sb.Append("</td>");
                 sb.Append("<td class='value'>");
-                sb.Append(item.PropertyValue);
+                sb.Append(Server.HtmlEncode(item.PropertyValue));
                 sb.Append("</td>");
                 sb.Append("</tr>");
             }

@@ -265,7 +265,7 @@ namespace eStore.UI
                 {
                     if (at.PropertyGuid == pro.Guid)
                     {
-                        html += "<div class='settingrow'><p> <span class='title'>" + pro.Property + ": </span><span class='value'>" + at.PropertyValue + "</span></p></div>";
+                        html += "<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(pro.Property) + ": </span><span class='value'>" + Server.HtmlEncode(at.PropertyValue) + "</span></p></div>";
                     }
                 }
             }
@@ -298,10 +298,10 @@ namespace eStore.UI
                     continue;
                 output.Append("<tr>");
                 output.Append("<td class='property'>");
-                output.Append(c.Property);
+                output.Append(Server.HtmlEncode(c.Property));
                 output.Append("</td>");
                 output.Append("<td class='value'>");
-                output.Append(a.PropertyValue);
+                output.Append(Server.HtmlEncode(a.PropertyValue));
                 output.Append("</td>");
                 output.Append("</tr>");
             }

@@ -211,7 +211,7 @@ namespace eStore.Tests
             Guid colour = Db.Property(module, cat, "Colour"), size = Db.Property(module, cat, "Size");
             Guid first = Db.Product(store, cat, Db.Unique("p1"), 10);
             Db.Value(module, first, colour, "Red");
-            Db.Value(module, first, size, "Large");
+            Db.Value(module, first, size, "<b>Large</b>");
             Db.Product(store, cat, Db.Unique("p2"), 20);
             string third = Db.Unique("p3");
             Db.Product(store, cat, third, 30);
@@ -228,10 +228,10 @@ namespace eStore.Tests
 
             WebPage carousel = browser.Get("/Default.aspx?pageid=" + loader);
             Assert.Contains("<span class='value'>Red</span>", carousel.Html);
-            Assert.Contains("<span class='value'>Large</span>", carousel.Html);
+            Assert.Contains("<span class='value'>&lt;b&gt;Large&lt;/b&gt;</span>", carousel.Html);
             Assert.Contains("_dpItems\"><span>1</span>", carousel.Html);
             Assert.DoesNotContain(third, carousel.Html);
-            Assert.Contains("<span class='value'>Large</span>", browser.PostBack(carousel, "ddlModules").Html);
+            Assert.Contains("<span class='value'>&lt;b&gt;Large&lt;/b&gt;</span>", browser.PostBack(carousel, "ddlModules").Html);
 
             Db.Scalar("update mp_modulesettings set settingvalue = 'true' where moduleid = @l and settingname = 'UseTabSlideSettings'", "l", loader);
             WebPage tabs = browser.Get("/Default.aspx?pageid=" + loader);
