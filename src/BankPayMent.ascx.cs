@@ -251,10 +251,10 @@ namespace eStore.UI
         {
             if (!config.TransporterSetting)
             {
-                List<ud_BankList> produts = repository.GetAllBankList();
-                gvbanklist.DataSource = produts;
+                List<ud_BankList> banks = repository.GetAllBankList();
+                gvbanklist.DataSource = banks;
                 gvbanklist.DataBind();
-                lstBankPaying.DataSource = produts;
+                lstBankPaying.DataSource = banks;
                 lstBankPaying.DataTextField = "Bank";
                 lstBankPaying.DataValueField = "ID";
                 lstBankPaying.DataBind();
