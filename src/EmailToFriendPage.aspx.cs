@@ -192,7 +192,7 @@ namespace eStore.UI
             TimeOffset = SiteUtils.GetUserTimeOffset();
             TimeZone = SiteUtils.GetUserTimeZone();
 
-            ((Button)btnSendNow).Text = eStoreResources.SendNow;
+            btnSendNow.Text = eStoreResources.SendNow;
 
             ltrEmailTo.Text = eStoreResources.EmailTo;
             ltrEmailTo.Text += " " + eStoreResources.EmailToDescription;
@@ -241,7 +241,7 @@ namespace eStore.UI
         {
             base.OnInit(e);
             this.Load += new System.EventHandler(this.Page_Load);
-            ((Button)btnSendNow).Click += new System.EventHandler(this.btnSendNow_Click);
+            btnSendNow.Click += new System.EventHandler(this.btnSendNow_Click);
             captcha.ProviderName = siteSettings.CaptchaProvider;
             captcha.Captcha.ControlID = "captcha" + moduleId;
             captcha.RecaptchaPrivateKey = siteSettings.RecaptchaPrivateKey;
