@@ -269,8 +269,8 @@ namespace eStore.UI
             {
                 if (emailTo != String.Empty)
                 {
-                    string[] tmItems = emailTo.Split(';');
-                    foreach (string member in tmItems)
+                    string[] addresses = emailTo.Split(';');
+                    foreach (string member in addresses)
                     {
                         if (!String.IsNullOrEmpty(product.ImageUrl))
                         {
