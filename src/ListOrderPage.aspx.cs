@@ -81,8 +81,7 @@ namespace eStore.UI
         private void BindOrders()
         {
             if (siteUser == null) return;
-            var order = repository.OrderGetListByUser(siteUser.UserGuid);
-            rptItems.DataSource = order;
+            rptItems.DataSource = repository.OrderGetListByUser(siteUser.UserGuid);
             rptItems.DataBind();
         }
 
