@@ -220,12 +220,12 @@ namespace eStore.UI
         public string ShowPoint(object orderTotal)
         {
             if (orderTotal == null) return string.Empty;
-            decimal order = (decimal)orderTotal;
+            decimal total = (decimal)orderTotal;
             // The decimal total is cut to a whole number, then integer division by 10000 drops any
             // remainder. For example, 125000 gives 12 points and 9999 gives 0. A boxed value that
             // is not a decimal, such as DBNull, fails the cast above, and a total outside the int
             // range throws on conversion.
-            return (((int)order) / 10000).ToString();
+            return (((int)total) / 10000).ToString();
         }
         
 
