@@ -261,17 +261,17 @@ namespace eStore.UI
             string date = String.Empty;
             if (dateTime != null)
             {
-                DateTime? date2 = (DateTime?)dateTime;
+                DateTime? dt = (DateTime?)dateTime;
                 // Stored times are treated as UTC. A known time zone takes precedence, and only
                 // without one is the hour offset applied. For example, 10:00 with an offset of 7
                 // shows 17:00.
                 if (timeZone != null)
                 {
-                    date = TimeZoneInfo.ConvertTimeFromUtc(date2.Value, timeZone).ToString(dateTimeFormat);
+                    date = TimeZoneInfo.ConvertTimeFromUtc(dt.Value, timeZone).ToString(dateTimeFormat);
                 }
                 else
                 {
-                    date = date2.Value.AddHours(timeOffset).ToString(dateTimeFormat);
+                    date = dt.Value.AddHours(timeOffset).ToString(dateTimeFormat);
                 }
             }
             return date;
@@ -283,9 +283,9 @@ namespace eStore.UI
             string date = String.Empty;
             if (dateTime != null)
             {
-                DateTime? date2 = (DateTime?)dateTime;
+                DateTime? dt = (DateTime?)dateTime;
 
-                date = date2.Value.ToShortDateString();
+                date = dt.Value.ToShortDateString();
 
             }
             return date;
