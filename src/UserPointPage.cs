@@ -220,12 +220,12 @@ namespace eStore.UI
         public string ShowPoint(object orderTotal)
         {
             if (orderTotal == null) return string.Empty;
-            decimal order = (decimal)orderTotal;
+            decimal total = (decimal)orderTotal;
             // The decimal total is cut to a whole number, then integer division by 10000 drops any
             // remainder. For example, 125000 gives 12 points and 9999 gives 0. A boxed value that
             // is not a decimal, such as DBNull, fails the cast above, and a total outside the int
             // range throws on conversion.
-            return (((int)order) / 10000).ToString();
+            return (((int)total) / 10000).ToString();
         }
         
 
@@ -261,17 +261,17 @@ namespace eStore.UI
             string date = String.Empty;
             if (dateTime != null)
             {
-                DateTime? date2 = (DateTime?)dateTime;
+                DateTime? dt = (DateTime?)dateTime;
                 // Stored times are treated as UTC. A known time zone takes precedence, and only
                 // without one is the hour offset applied. For example, 10:00 with an offset of 7
                 // shows 17:00.
                 if (timeZone != null)
                 {
-                    date = TimeZoneInfo.ConvertTimeFromUtc(date2.Value, timeZone).ToString(dateTimeFormat);
+                    date = TimeZoneInfo.ConvertTimeFromUtc(dt.Value, timeZone).ToString(dateTimeFormat);
                 }
                 else
                 {
-                    date = date2.Value.AddHours(timeOffset).ToString(dateTimeFormat);
+                    date = dt.Value.AddHours(timeOffset).ToString(dateTimeFormat);
                 }
             }
             return date;
@@ -283,9 +283,9 @@ namespace eStore.UI
             string date = String.Empty;
             if (dateTime != null)
             {
-                DateTime? date2 = (DateTime?)dateTime;
+                DateTime? dt = (DateTime?)dateTime;
 
-                date = date2.Value.ToShortDateString();
+                date = dt.Value.ToShortDateString();
 
             }
             return date;
