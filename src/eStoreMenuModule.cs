@@ -165,11 +165,11 @@ namespace eStore.UI
         {
             config = new eStoreMenuConfiguration(Settings);
             siteSettings = CacheHelper.GetCurrentSiteSettings();
-            string siteObject = config.EStoreLoaderSelectorSetting;
-            if (!siteObject.Equals(string.Empty))
+            string selector = config.EStoreLoaderSelectorSetting;
+            if (!selector.Equals(string.Empty))
             {
-                int.TryParse(siteObject.Remove(siteObject.IndexOf("-")), out loadedStoreModuleId);
-                int.TryParse(siteObject.Remove(0, siteObject.IndexOf("-") + 1), out loadedStorePageId);
+                int.TryParse(selector.Remove(selector.IndexOf("-")), out loadedStoreModuleId);
+                int.TryParse(selector.Remove(0, selector.IndexOf("-") + 1), out loadedStorePageId);
             }
             
             store = new Store(siteSettings.SiteGuid, loadedStoreModuleId);
