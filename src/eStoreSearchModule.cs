@@ -229,10 +229,10 @@ namespace eStore.UI
 
         private void BindCategories()
         {
-            eStoreDB pos = new eStoreDB();
+            eStoreDB db = new eStoreDB();
             // Throws on a non-numeric value; the inserted "All" item is "-1", which parses.
             int moduleId = int.Parse(ddlModules.SelectedValue);
-            List<ud_eStoreCategory> cats = pos.GeteStoreCategoriesByModuleID(moduleId);
+            List<ud_eStoreCategory> cats = db.GeteStoreCategoriesByModuleID(moduleId);
             ddlCategories.DataSource = cats;
             ddlCategories.DataTextField = "Name";
             ddlCategories.DataValueField = "CategoryID";
@@ -242,8 +242,8 @@ namespace eStore.UI
 
         private void BindProductCategories()
         {
-            eStoreDB pos = new eStoreDB();
-            ddlProductCategories.DataSource = pos.GetAlleStoreCategory();
+            eStoreDB db = new eStoreDB();
+            ddlProductCategories.DataSource = db.GetAlleStoreCategory();
             ddlProductCategories.DataTextField = "Name";
             ddlProductCategories.DataValueField = "CategoryID";
             ddlProductCategories.DataBind();
@@ -252,9 +252,9 @@ namespace eStore.UI
 
         private void BindModules()
         {
-            DBUtilities Modules = new DBUtilities();
+            DBUtilities util = new DBUtilities();
             // Lists only site modules of the feature with this fixed guid.
-            ddlModules.DataSource = Modules.GetModuleByModuleGuid(new Guid("699c9a81-3238-4b6b-840a-771efd8d3b63"), siteSettings.SiteId);
+            ddlModules.DataSource = util.GetModuleByModuleGuid(new Guid("699c9a81-3238-4b6b-840a-771efd8d3b63"), siteSettings.SiteId);
             ddlModules.DataTextField = "ModuleTitle";
             ddlModules.DataValueField = "ModuleID";
             ddlModules.DataBind();
