@@ -136,7 +136,7 @@ namespace eStore.UI
             searchResult.SearchTypeId = searchTypeId;
 
             searchResult.StrKeyword = searchKeyword;
-            searchResult.StrCategory = searchCategory;
+            searchResult.SearchCategory = searchCategory;
             searchResult.StrManufacture = searchManufacture;
             searchResult.StartPrice = startPrice;
             searchResult.EndPrice = endPrice;

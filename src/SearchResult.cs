@@ -55,7 +55,7 @@ namespace eStore.UI
         private int searchTypeId = -1;
         private string searchTerm = string.Empty;
         private string strKeyword = string.Empty;
-        private int strCategory = -1;
+        private int searchCategory = -1;
         private string strManufacture = string.Empty;
         private decimal startPrice = -1;
         private decimal endPrice = -1;
@@ -184,10 +184,10 @@ namespace eStore.UI
             set { strManufacture = value; }
         }
       
-        public int StrCategory
+        public int SearchCategory
         {
-            get { return strCategory; }
-            set { strCategory = value; }
+            get { return searchCategory; }
+            set { searchCategory = value; }
         }      
         #endregion
 
@@ -309,7 +309,7 @@ namespace eStore.UI
             int totalItems;
             List<ud_eStoreProduct> eStoreProducts =
                 this.repository.SearcheStoreProduct(
-                    strKeyword, strCategory, strManufacture, startPrice, endPrice, out totalItems);
+                    strKeyword, searchCategory, strManufacture, startPrice, endPrice, out totalItems);
 
             
             
