@@ -427,14 +427,13 @@ namespace eStore.UI
                 return;
             }
 
-            // Despite the name, this is the item count, not the page count.
-            var totalPage = list.Count;
+            var itemCount = list.Count;
 
-            var pager = totalPage > 10;
+            var pager = itemCount > 10;
             pnlSimilarPager.Visible = pager;
 
             // Ten items per page, rounded up: 25 items gives 3 pages, 10 gives 1, 11 gives 2.
-            cpSimilar.PageCount = (totalPage - 1)/10 + 1;
+            cpSimilar.PageCount = (itemCount - 1)/10 + 1;
             cpSimilar.ShowFirstLast = pager;
             cpSimilar.PageInfoCssClass = "hideme";
             //Sort
