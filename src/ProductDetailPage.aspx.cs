@@ -112,7 +112,7 @@ namespace eStore.UI
         /// products, leaving out the given product. total returns the summed product count, so 0
         /// means no category produced any markup.
         /// </summary>
-        public string populateItemOthers(out int total, Guid _productGuid)
+        public string populateItemOthers(out int total, Guid excludeProductGuid)
         {
             total = 0;
             int categoryTotal;
@@ -126,7 +126,7 @@ namespace eStore.UI
                 var ten = "<span class='nametab'>" + item.Name + "</span>";
                 // productTotal is passed by ref and reset by each call, so it holds the count for
                 // this category only.
-                var listproductsforitem = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal, _productGuid);
+                var listproductsforitem = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal, excludeProductGuid);
                 if (productTotal != 0)
                 {
                     myString.Append("<li class='categoriesname'>" + ten);
