@@ -209,36 +209,36 @@ namespace eStore.UI
 
         private void BindProducts()
         {
-            int totalpages = default(int);
+            int totalRecords = default(int);
             List<ud_eStoreProduct> products;
             // The first true flag wins, in this order: special, most viewed, donation, new, then a
             // category id above 0, then all products.
             if (config.ShowSpecialProductsSetting)
             {
-                products = repository.GeteStoreSpecialProduct(store.Guid, out totalpages);
+                products = repository.GeteStoreSpecialProduct(store.Guid, out totalRecords);
 
             }else  if (config.ShowMostViewSetting)
             {
-                products = repository.GeteStoreMostViewItems(store.Guid, out totalpages);
+                products = repository.GeteStoreMostViewItems(store.Guid, out totalRecords);
 
             } else if (config.ShowDonationProductsSetting)
             {
-                products = repository.GeteStoreDonationItems(store.Guid, out totalpages);
+                products = repository.GeteStoreDonationItems(store.Guid, out totalRecords);
 
             } else if (config.ShowNewProductsSetting)
             {
-                products = repository.GeteStoreNewProduct(store.Guid, out totalpages);
+                products = repository.GeteStoreNewProduct(store.Guid, out totalRecords);
 
             } else if (categoryID>0)
             {
-                  products = repository.GeteStoreProductByCatID(store.Guid, categoryID, out totalpages);
+                  products = repository.GeteStoreProductByCatID(store.Guid, categoryID, out totalRecords);
             }
             else 
             {
-                products = repository.GeteStoreProduct(store.Guid, out totalpages);
+                products = repository.GeteStoreProduct(store.Guid, out totalRecords);
                 }
 
-            // The list is cut here to page pageNumber of size pageSize. totalpages keeps whatever
+            // The list is cut here to page pageNumber of size pageSize. totalRecords keeps whatever
             // the repository set.
             products = repository.GetPageByListProduct(products, pageNumber, pageSize);
             lvItems.DataSource = products;
@@ -247,11 +247,11 @@ namespace eStore.UI
            
             if (products != null) 
             {
-                dpItems.Visible = totalpages > pageSize;
+                dpItems.Visible = totalRecords > pageSize;
             }
      
-            // Zero pages shows the no-product message.
-            if (totalpages.Equals(0))
+            // Zero records shows the no-product message.
+            if (totalRecords.Equals(0))
             {
                 pnlNoProduct.Visible = true;
                 ltrInfo.Text = Resources.eStoreResources.NoProduct;
