@@ -277,14 +277,14 @@ namespace eStore.UI
             string html = string.Empty;
             foreach (var item in lstProperty)
             {
-                foreach (var item1 in lstPropertyValue)  
+                foreach (var propertyValue in lstPropertyValue)  
                 {
-                    if (item1.PropertyGuid == item.Guid)
+                    if (propertyValue.PropertyGuid == item.Guid)
                     {
 
                         html += "<div class='settingrow'>"
                             + "<p> <span class='title'>" + Server.HtmlEncode(item.Property) + ": </span>"
-                            + "<span class='value'>" + Server.HtmlEncode(item1.PropertyValue) + "</span></p>"
+                            + "<span class='value'>" + Server.HtmlEncode(propertyValue.PropertyValue) + "</span></p>"
                             + "</div>";
                     }
                   
@@ -349,11 +349,11 @@ namespace eStore.UI
             sb.Append("</td>");
             sb.Append("<td class='value'>");
             
-            decimal price1;
+            decimal parsedPrice;
             // Unparsable or non-positive prices, e.g. "abc" or "0", show the CallBack text. A
             // price of "12.5" is formatted with currencyCulture.
-            decimal.TryParse(price.ToString(), out price1);
-            sb.Append(price1 > 0 ? price1.ToString().FormatPrice(currencyCulture) : eStoreResources.CallBack);
+            decimal.TryParse(price.ToString(), out parsedPrice);
+            sb.Append(parsedPrice > 0 ? parsedPrice.ToString().FormatPrice(currencyCulture) : eStoreResources.CallBack);
             sb.Append("</td></tr>");
 
             sb.Append("</table>]");
