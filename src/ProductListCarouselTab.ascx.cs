@@ -145,15 +145,15 @@ namespace eStore.UI
                     string nameTab = "<span class='r'></span><span class='nametab' rel='" + i + "' onclick='ShowTab(" + i + ")'>"
                         + Server.HtmlEncode(item.Name)  + "</span><span class='l'></span><span class='cleared'></span>";
                     temTab.Append("<li class='" + css + "'>" + nameTab + "</li>");
-                    int totalslider = 0;
-                    var alleStoreProdutSlider = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref totalslider);
-                    if (totalslider != 0)
+                    int productTotal = 0;
+                    var products = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal);
+                    if (productTotal != 0)
                     {
                         StringBuilder inner = new StringBuilder();
                         string css_class = "";
                         css_class = config.SlideShowCssSettings != string.Empty ? "jcarousel-skin-" + config.SlideShowCssSettings : "jcarousel-skin-tango";
                         inner.Append("<ul id='uljcarousel' class='" + css_class + "'>");
-                        foreach (ud_eStoreProduct p in alleStoreProdutSlider)
+                        foreach (ud_eStoreProduct p in products)
                         {
                             string name = p.Name;
                             string url = SiteRoot + p.Url + "#a";
