@@ -253,19 +253,19 @@ namespace eStore.UI
 
         public string BindPropertyInfo(Guid productGuid, int catID)
         {
-            var dt = dbProperty.GetAllByCategoryID(catID);
-            if (!(dt.Count > 0))
+            var properties = dbProperty.GetAllByCategoryID(catID);
+            if (!(properties.Count > 0))
                 return string.Empty;
 
-            var dateProper = dbPropertyValue.GetAllByProductGuid(productGuid);
+            var propertyValues = dbPropertyValue.GetAllByProductGuid(productGuid);
             string html = string.Empty;
-            foreach (var pro in dt)
+            foreach (var property in properties)
             {
-                foreach (var at in dateProper)
+                foreach (var value in propertyValues)
                 {
-                    if (at.PropertyGuid == pro.Guid)
+                    if (value.PropertyGuid == property.Guid)
                     {
-                        html += "<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(pro.Property) + ": </span><span class='value'>" + Server.HtmlEncode(at.PropertyValue) + "</span></p></div>";
+                        html += "<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(property.Property) + ": </span><span class='value'>" + Server.HtmlEncode(value.PropertyValue) + "</span></p></div>";
                     }
                 }
             }
