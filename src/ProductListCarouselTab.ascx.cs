@@ -277,9 +277,9 @@ namespace eStore.UI
             if (guid == null || name == null || price == null)
                 return string.Empty;
 
-            var pGuid = new Guid(guid.ToString());
-            var ab = dbPropertyValue.GetAllByProductGuid(pGuid);
-            var aa = ab.OrderBy(p => p.PropertyGuid);
+            var productGuid = new Guid(guid.ToString());
+            var propertyValues = dbPropertyValue.GetAllByProductGuid(productGuid);
+            var sortedValues = propertyValues.OrderBy(p => p.PropertyGuid);
 
             StringBuilder output = new StringBuilder();
 
@@ -291,17 +291,17 @@ namespace eStore.UI
             output.Append("</th></tr>");
 
 
-            foreach (var a in ab)
+            foreach (var value in propertyValues)
             {
-                var c = dbProperty.GetOne(a.PropertyGuid);
-                if (c == null || a.PropertyValue == string.Empty)
+                var property = dbProperty.GetOne(value.PropertyGuid);
+                if (property == null || value.PropertyValue == string.Empty)
                     continue;
                 output.Append("<tr>");
                 output.Append("<td class='property'>");
-                output.Append(Server.HtmlEncode(c.Property));
+                output.Append(Server.HtmlEncode(property.Property));
                 output.Append("</td>");
                 output.Append("<td class='value'>");
-                output.Append(Server.HtmlEncode(a.PropertyValue));
+                output.Append(Server.HtmlEncode(value.PropertyValue));
                 output.Append("</td>");
                 output.Append("</tr>");
             }
@@ -311,9 +311,9 @@ namespace eStore.UI
             output.Append(Resources.eStoreResources.ProductPrice);
             output.Append("</td>");
             output.Append("<td class='value'>");
-            decimal a1;
-            decimal.TryParse(price.ToString(), out a1);
-            output.Append(a1 > 0 ? StoreHelper.FormatPrice(a1.ToString(), currencyCulture) : Resources.eStoreResources.CallBack);
+            decimal parsedPrice;
+            decimal.TryParse(price.ToString(), out parsedPrice);
+            output.Append(parsedPrice > 0 ? StoreHelper.FormatPrice(parsedPrice.ToString(), currencyCulture) : Resources.eStoreResources.CallBack);
             output.Append("</td>");
             output.Append("</tr>");
             output.Append("</table>]");
