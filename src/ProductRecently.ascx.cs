@@ -49,8 +49,8 @@ namespace eStore.UI
         /// </summary>
         private void PopulateRecentList()
         {
-            CultureInfo usa = CultureInfo.CurrentCulture;
-            eStoreDB eStore = new eStoreDB();
+            CultureInfo currencyCulture = CultureInfo.CurrentCulture;
+            eStoreDB repository = new eStoreDB();
 
 
             // The cookie name is prefixed with SiteRoot, so each site root keeps its own list.
@@ -71,7 +71,7 @@ namespace eStore.UI
                 if (!Guid.TryParse(item, out pId)) continue;
 
                 // Ids whose product can no longer be found are skipped silently.
-                var product = eStore.ProductGetOne(pId);
+                var product = repository.ProductGetOne(pId);
                 if (product == null) continue;
 
                 // Removes "~" because SiteRoot is prefixed to the path when the link is built.
@@ -99,7 +99,7 @@ namespace eStore.UI
                 var productPrice = Resources.eStoreResources.ProductPrice;
                 var smallSettingLabel = " </span>";
                 // A null or non-positive price shows the CallBack text instead of an amount.
-                var price = product.Price != null && product.Price > 0 ? StoreHelper.FormatPrice(product.Price.ToString(), usa) : Resources.eStoreResources.CallBack;
+                var price = product.Price != null && product.Price > 0 ? StoreHelper.FormatPrice(product.Price.ToString(), currencyCulture) : Resources.eStoreResources.CallBack;
                 string priceLabel = bigSettingLabel + productPrice + smallSettingLabel + price;
 
                 // Name, link and image are HTML-encoded before they go into single-quoted
