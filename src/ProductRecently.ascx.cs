@@ -95,12 +95,9 @@ namespace eStore.UI
                 }
 
                 //price
-                var bigSettingLabel = "<span class='settinglabel'>";
-                var productPrice = Resources.eStoreResources.ProductPrice;
-                var smallSettingLabel = " </span>";
                 // A null or non-positive price shows the CallBack text instead of an amount.
                 var price = product.Price != null && product.Price > 0 ? StoreHelper.FormatPrice(product.Price.ToString(), currencyCulture) : Resources.eStoreResources.CallBack;
-                string priceLabel = bigSettingLabel + productPrice + smallSettingLabel + price;
+                string priceLabel = "<span class='settinglabel'>" + Resources.eStoreResources.ProductPrice + " </span>" + price;
 
                 // Name, link and image are HTML-encoded before they go into single-quoted
                 // attributes.
