@@ -112,7 +112,7 @@ namespace eStore.UI
         /// products, leaving out the given product. total returns the summed product count, so 0
         /// means no category produced any markup.
         /// </summary>
-        public string populateItemOthers(out int total, Guid _productGuid)
+        public string populateItemOthers(out int total, Guid excludeProductGuid)
         {
             total = 0;
             int categoryTotal;
@@ -126,7 +126,7 @@ namespace eStore.UI
                 var ten = "<span class='nametab'>" + item.Name + "</span>";
                 // productTotal is passed by ref and reset by each call, so it holds the count for
                 // this category only.
-                var listproductsforitem = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal, _productGuid);
+                var listproductsforitem = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal, excludeProductGuid);
                 if (productTotal != 0)
                 {
                     myString.Append("<li class='categoriesname'>" + ten);
@@ -427,14 +427,13 @@ namespace eStore.UI
                 return;
             }
 
-            // Despite the name, this is the item count, not the page count.
-            var totalPage = list.Count;
+            var itemCount = list.Count;
 
-            var pager = totalPage > 10;
+            var pager = itemCount > 10;
             pnlSimilarPager.Visible = pager;
 
             // Ten items per page, rounded up: 25 items gives 3 pages, 10 gives 1, 11 gives 2.
-            cpSimilar.PageCount = (totalPage - 1)/10 + 1;
+            cpSimilar.PageCount = (itemCount - 1)/10 + 1;
             cpSimilar.ShowFirstLast = pager;
             cpSimilar.PageInfoCssClass = "hideme";
             //Sort

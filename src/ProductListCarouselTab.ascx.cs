@@ -145,15 +145,15 @@ namespace eStore.UI
                     string nameTab = "<span class='r'></span><span class='nametab' rel='" + i + "' onclick='ShowTab(" + i + ")'>"
                         + Server.HtmlEncode(item.Name)  + "</span><span class='l'></span><span class='cleared'></span>";
                     temTab.Append("<li class='" + css + "'>" + nameTab + "</li>");
-                    int totalslider = 0;
-                    var alleStoreProdutSlider = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref totalslider);
-                    if (totalslider != 0)
+                    int productTotal = 0;
+                    var products = repository.GeteStoreProduct(store.Guid, item.CategoryID, ref productTotal);
+                    if (productTotal != 0)
                     {
                         StringBuilder inner = new StringBuilder();
                         string css_class = "";
                         css_class = config.SlideShowCssSettings != string.Empty ? "jcarousel-skin-" + config.SlideShowCssSettings : "jcarousel-skin-tango";
                         inner.Append("<ul id='uljcarousel' class='" + css_class + "'>");
-                        foreach (ud_eStoreProduct p in alleStoreProdutSlider)
+                        foreach (ud_eStoreProduct p in products)
                         {
                             string name = p.Name;
                             string url = SiteRoot + p.Url + "#a";
@@ -253,19 +253,19 @@ namespace eStore.UI
 
         public string BindPropertyInfo(Guid productGuid, int catID)
         {
-            var dt = dbProperty.GetAllByCategoryID(catID);
-            if (!(dt.Count > 0))
+            var properties = dbProperty.GetAllByCategoryID(catID);
+            if (!(properties.Count > 0))
                 return string.Empty;
 
-            var dateProper = dbPropertyValue.GetAllByProductGuid(productGuid);
+            var propertyValues = dbPropertyValue.GetAllByProductGuid(productGuid);
             string html = string.Empty;
-            foreach (var pro in dt)
+            foreach (var property in properties)
             {
-                foreach (var at in dateProper)
+                foreach (var value in propertyValues)
                 {
-                    if (at.PropertyGuid == pro.Guid)
+                    if (value.PropertyGuid == property.Guid)
                     {
-                        html += "<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(pro.Property) + ": </span><span class='value'>" + Server.HtmlEncode(at.PropertyValue) + "</span></p></div>";
+                        html += "<div class='settingrow'><p> <span class='title'>" + Server.HtmlEncode(property.Property) + ": </span><span class='value'>" + Server.HtmlEncode(value.PropertyValue) + "</span></p></div>";
                     }
                 }
             }
@@ -277,9 +277,9 @@ namespace eStore.UI
             if (guid == null || name == null || price == null)
                 return string.Empty;
 
-            var pGuid = new Guid(guid.ToString());
-            var ab = dbPropertyValue.GetAllByProductGuid(pGuid);
-            var aa = ab.OrderBy(p => p.PropertyGuid);
+            var productGuid = new Guid(guid.ToString());
+            var propertyValues = dbPropertyValue.GetAllByProductGuid(productGuid);
+            var sortedValues = propertyValues.OrderBy(p => p.PropertyGuid);
 
             StringBuilder output = new StringBuilder();
 
@@ -291,17 +291,17 @@ namespace eStore.UI
             output.Append("</th></tr>");
 
 
-            foreach (var a in ab)
+            foreach (var value in propertyValues)
             {
-                var c = dbProperty.GetOne(a.PropertyGuid);
-                if (c == null || a.PropertyValue == string.Empty)
+                var property = dbProperty.GetOne(value.PropertyGuid);
+                if (property == null || value.PropertyValue == string.Empty)
                     continue;
                 output.Append("<tr>");
                 output.Append("<td class='property'>");
-                output.Append(Server.HtmlEncode(c.Property));
+                output.Append(Server.HtmlEncode(property.Property));
                 output.Append("</td>");
                 output.Append("<td class='value'>");
-                output.Append(Server.HtmlEncode(a.PropertyValue));
+                output.Append(Server.HtmlEncode(value.PropertyValue));
                 output.Append("</td>");
                 output.Append("</tr>");
             }
@@ -311,9 +311,9 @@ namespace eStore.UI
             output.Append(Resources.eStoreResources.ProductPrice);
             output.Append("</td>");
             output.Append("<td class='value'>");
-            decimal a1;
-            decimal.TryParse(price.ToString(), out a1);
-            output.Append(a1 > 0 ? StoreHelper.FormatPrice(a1.ToString(), currencyCulture) : Resources.eStoreResources.CallBack);
+            decimal parsedPrice;
+            decimal.TryParse(price.ToString(), out parsedPrice);
+            output.Append(parsedPrice > 0 ? StoreHelper.FormatPrice(parsedPrice.ToString(), currencyCulture) : Resources.eStoreResources.CallBack);
             output.Append("</td>");
             output.Append("</tr>");
             output.Append("</table>]");
