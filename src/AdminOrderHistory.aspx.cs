@@ -185,8 +185,8 @@ namespace eStore.UI
                 ud_eStoreOrder order = db.OrderGetOne(new Guid(e.CommandArgument.ToString()));
                 if (btnDelete != null)
                 {
-                    Guid relorder = new Guid(btnDelete.Attributes["rel"]);
-                    SiteUser user = new SiteUser(siteSettings, relorder);
+                    Guid reluser = new Guid(btnDelete.Attributes["rel"]);
+                    SiteUser user = new SiteUser(siteSettings, reluser);
                     ud_eStorePoint point = db.PointGetOne(user.UserId);
                     if (order == null)
                         return;
@@ -212,8 +212,8 @@ namespace eStore.UI
                 ImageButton btnUpdate = e.CommandSource as ImageButton;
                 if (btnUpdate != null)
                 {
-                    Guid reluser = new Guid(btnUpdate.Attributes["rel"]);
-                    Order inOrder = new Order(reluser);
+                    Guid relorder = new Guid(btnUpdate.Attributes["rel"]);
+                    Order inOrder = new Order(relorder);
                     int relindex = Convert.ToInt32(btnUpdate.Attributes["relindex"]);
                     // relindex names the grid row whose status control holds the chosen value.
                     ISettingControl orderStatusControl = (ISettingControl)grdOrders.Rows[relindex].FindControl("orderStatusControl");
