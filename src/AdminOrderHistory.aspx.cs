@@ -379,7 +379,7 @@ namespace eStore.UI
 
             if (Master != null)
             {
-                Control c = (Control)Master.FindControl("Breadcrumbs");
+                Control c = Master.FindControl("Breadcrumbs");
                 if (c != null)
                 {
                     BreadcrumbsControl crumbs = (BreadcrumbsControl)c;
