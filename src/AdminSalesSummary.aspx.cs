@@ -99,15 +99,15 @@ namespace eStore.UI
                 StoreHelper.FormatPrice(allTimeRevenue.ToString(), currencyCulture)
                 );
 
-            using (IDataReader reader4 = CommerceReport.GetSalesGroupedByModule(siteSettings.SiteGuid))
+            using (IDataReader reader = CommerceReport.GetSalesGroupedByModule(siteSettings.SiteGuid))
             {
-                grdSalesByModule.DataSource = reader4;
+                grdSalesByModule.DataSource = reader;
                 grdSalesByModule.DataBind();
             }
 
-            using (IDataReader reader4 = CommerceReport.GetSalesGroupedByUser(siteSettings.SiteGuid))
+            using (IDataReader reader = CommerceReport.GetSalesGroupedByUser(siteSettings.SiteGuid))
             {
-                grdTopCustomers.DataSource = reader4;
+                grdTopCustomers.DataSource = reader;
                 grdTopCustomers.DataBind();
             }
         }
