@@ -552,19 +552,19 @@ namespace eStore.UI
             }
 
             // A missing rel attribute makes this throw rather than return.
-            Guid proertyGuid = new Guid(ibtn.Attributes["rel"]);
-            if (proertyGuid == Guid.Empty)
+            Guid propertyGuid = new Guid(ibtn.Attributes["rel"]);
+            if (propertyGuid == Guid.Empty)
             {
                 return;
             }
 
-            TextBox txtProperty = pnlProperty.FindControl("txt" + proertyGuid) as TextBox;
+            TextBox txtProperty = pnlProperty.FindControl("txt" + propertyGuid) as TextBox;
             if (txtProperty == null || txtProperty.Text.Trim() == string.Empty)
             {
                 return;
             }
 
-            DropDownList ddlProperty = pnlProperty.FindControl("ddl" + proertyGuid) as DropDownList;
+            DropDownList ddlProperty = pnlProperty.FindControl("ddl" + propertyGuid) as DropDownList;
             if (ddlProperty == null)
             {
                 return;
@@ -572,7 +572,7 @@ namespace eStore.UI
 
             // The text box value replaces the value chosen in the list across all products of this
             // module, then the page reloads to show the result.
-            StoreHelper.UpdatePropertyValueDuplicate(moduleId, proertyGuid, ddlProperty.SelectedValue, txtProperty.Text);
+            StoreHelper.UpdatePropertyValueDuplicate(moduleId, propertyGuid, ddlProperty.SelectedValue, txtProperty.Text);
             WebUtils.SetupRedirect(this, Request.Url.ToString());
         }
 
