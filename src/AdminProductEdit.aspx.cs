@@ -162,7 +162,7 @@ namespace eStore.UI
             //Reset the list of properties according to the property value that either user has been choosed or database
             //Load all properties available from database
 
-            GetProperites();
+            GetProperties();
 
             if (listProperties.Count <= 0)
             {
@@ -283,7 +283,7 @@ namespace eStore.UI
         /// </summary>
         private void SaveProperties()
         {
-            GetProperites();
+            GetProperties();
 
             if (listProperties.Count <= 0)
             {
@@ -379,7 +379,7 @@ namespace eStore.UI
         /// </summary>
         private void PopulateProperties()
         {
-            GetProperites();
+            GetProperties();
 
             // Controls are rebuilt on every request, before BindProperties and before postback
             // events read them; their IDs carry the property Guid so FindControl can locate them
@@ -576,7 +576,7 @@ namespace eStore.UI
             WebUtils.SetupRedirect(this, Request.Url.ToString());
         }
 
-        private void GetProperites()
+        private void GetProperties()
         {
             // With no category chosen the list keeps whatever it held before, empty by default.
             if (lbCategory.SelectedValue != "")
