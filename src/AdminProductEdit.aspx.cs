@@ -191,9 +191,8 @@ namespace eStore.UI
                             DropDownList ddl = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
                             if (ddl != null)
                             {
-                                foreach (ud_eStorePropertyValue v in CategoryItems)
+                                foreach (ud_eStorePropertyValue propertyValue in CategoryItems)
                                 {
-                                    ud_eStorePropertyValue propertyValue = v;
                                     if (propertyValue.PropertyValue != string.Empty
                                         &&
                                         ddl.Items.FindByText(propertyValue.PropertyValue) == null)
@@ -227,9 +226,8 @@ namespace eStore.UI
                             DropDownList ddl = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
                             if (ddl != null)
                             {
-                                foreach (ud_eStorePropertyValue v in CategoryItems)
+                                foreach (ud_eStorePropertyValue propertyValue in CategoryItems)
                                 {
-                                    ud_eStorePropertyValue propertyValue = v;
                                     if (propertyValue.PropertyValue != string.Empty
                                         &&
                                         ddl.Items.FindByText(propertyValue.PropertyValue) == null)
