@@ -1532,7 +1532,7 @@ namespace eStore.UI
 
                     string tmpUrl;
 
-                    if (!SaveImageUrl2(file, out tmpUrl))
+                    if (!SaveImageFile(file, out tmpUrl))
                     {
                         continue;
                     }
@@ -1544,7 +1544,7 @@ namespace eStore.UI
         }
 
         //Save image and return its file name for store in database
-        private bool SaveImageUrl2(Brettle.Web.NeatUpload.UploadedFile file, out string fileName)
+        private bool SaveImageFile(Brettle.Web.NeatUpload.UploadedFile file, out string fileName)
         {
             string directory
                 = HttpContext.Current.Server.MapPath("~/" + ConfigurationManager.AppSettings["eStoreImagesFolder"]);
