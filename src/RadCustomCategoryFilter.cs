@@ -30,7 +30,6 @@ namespace eStore.UI
 
             List<ud_eStoreCategory> _categoryCollection = _categoryDal.GetAllCategoryByModuleId(ModuleID);
 
-            LinqToDataTable _linqToDataTable = new LinqToDataTable();
             return Utilities.LINQToDataTable<ud_eStoreCategory>(_categoryCollection);
         }
 
