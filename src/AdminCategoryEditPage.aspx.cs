@@ -474,17 +474,17 @@ namespace eStore.UI
 
                 if (childCats.Count <= 0) continue;
 
-                string ls = string.Empty;
+                string prefix = string.Empty;
                 // Each level adds a three-character "---" prefix. The prefix is stripped and
                 // rebuilt in chunks of 3, so a child of "------B" gets "---------" (nine dashes),
                 // three more than its parent.
                 while (root.Items[j].Text.StartsWith("-"))
                 {
-                    ls += root.Items[j].Text.Substring(0, 3);
+                    prefix += root.Items[j].Text.Substring(0, 3);
                     root.Items[j].Text = root.Items[j].Text.Remove(0, 3);
                 }
 
-                root.Items[j].Text = ls + root.Items[j].Text;
+                root.Items[j].Text = prefix + root.Items[j].Text;
 
                 int k = 1;
                 foreach (ud_eStoreCategory cat in childCats)
@@ -495,7 +495,7 @@ namespace eStore.UI
 
                     var li = new ListItem()
                      {
-                         Text = ls + "---" + cat.Name + " (" + cat.OrderNumber + ")",
+                         Text = prefix + "---" + cat.Name + " (" + cat.OrderNumber + ")",
                          Value = cat.CategoryID.ToString()
                      };
 
