@@ -162,7 +162,7 @@ namespace eStore.UI
             //Reset the list of properties according to the property value that either user has been choosed or database
             //Load all properties available from database
 
-            GetProperites();
+            GetProperties();
 
             if (listProperties.Count <= 0)
             {
@@ -191,9 +191,8 @@ namespace eStore.UI
                             DropDownList ddl = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
                             if (ddl != null)
                             {
-                                foreach (ud_eStorePropertyValue v in CategoryItems)
+                                foreach (ud_eStorePropertyValue propertyValue in CategoryItems)
                                 {
-                                    ud_eStorePropertyValue propertyValue = v;
                                     if (propertyValue.PropertyValue != string.Empty
                                         &&
                                         ddl.Items.FindByText(propertyValue.PropertyValue) == null)
@@ -227,9 +226,8 @@ namespace eStore.UI
                             DropDownList ddl = pnlProperty.FindControl("ddl" + item.Guid) as DropDownList;
                             if (ddl != null)
                             {
-                                foreach (ud_eStorePropertyValue v in CategoryItems)
+                                foreach (ud_eStorePropertyValue propertyValue in CategoryItems)
                                 {
-                                    ud_eStorePropertyValue propertyValue = v;
                                     if (propertyValue.PropertyValue != string.Empty
                                         &&
                                         ddl.Items.FindByText(propertyValue.PropertyValue) == null)
@@ -283,7 +281,7 @@ namespace eStore.UI
         /// </summary>
         private void SaveProperties()
         {
-            GetProperites();
+            GetProperties();
 
             if (listProperties.Count <= 0)
             {
@@ -379,7 +377,7 @@ namespace eStore.UI
         /// </summary>
         private void PopulateProperties()
         {
-            GetProperites();
+            GetProperties();
 
             // Controls are rebuilt on every request, before BindProperties and before postback
             // events read them; their IDs carry the property Guid so FindControl can locate them
@@ -552,19 +550,19 @@ namespace eStore.UI
             }
 
             // A missing rel attribute makes this throw rather than return.
-            Guid proertyGuid = new Guid(ibtn.Attributes["rel"]);
-            if (proertyGuid == Guid.Empty)
+            Guid propertyGuid = new Guid(ibtn.Attributes["rel"]);
+            if (propertyGuid == Guid.Empty)
             {
                 return;
             }
 
-            TextBox txtProperty = pnlProperty.FindControl("txt" + proertyGuid) as TextBox;
+            TextBox txtProperty = pnlProperty.FindControl("txt" + propertyGuid) as TextBox;
             if (txtProperty == null || txtProperty.Text.Trim() == string.Empty)
             {
                 return;
             }
 
-            DropDownList ddlProperty = pnlProperty.FindControl("ddl" + proertyGuid) as DropDownList;
+            DropDownList ddlProperty = pnlProperty.FindControl("ddl" + propertyGuid) as DropDownList;
             if (ddlProperty == null)
             {
                 return;
@@ -572,11 +570,11 @@ namespace eStore.UI
 
             // The text box value replaces the value chosen in the list across all products of this
             // module, then the page reloads to show the result.
-            StoreHelper.UpdatePropertyValueDuplicate(moduleId, proertyGuid, ddlProperty.SelectedValue, txtProperty.Text);
+            StoreHelper.UpdatePropertyValueDuplicate(moduleId, propertyGuid, ddlProperty.SelectedValue, txtProperty.Text);
             WebUtils.SetupRedirect(this, Request.Url.ToString());
         }
 
-        private void GetProperites()
+        private void GetProperties()
         {
             // With no category chosen the list keeps whatever it held before, empty by default.
             if (lbCategory.SelectedValue != "")
@@ -1534,7 +1532,7 @@ namespace eStore.UI
 
                     string tmpUrl;
 
-                    if (!SaveImageUrl2(file, out tmpUrl))
+                    if (!SaveImageFile(file, out tmpUrl))
                     {
                         continue;
                     }
@@ -1546,7 +1544,7 @@ namespace eStore.UI
         }
 
         //Save image and return its file name for store in database
-        private bool SaveImageUrl2(Brettle.Web.NeatUpload.UploadedFile file, out string fileName)
+        private bool SaveImageFile(Brettle.Web.NeatUpload.UploadedFile file, out string fileName)
         {
             string directory
                 = HttpContext.Current.Server.MapPath("~/" + ConfigurationManager.AppSettings["eStoreImagesFolder"]);
