@@ -16,7 +16,7 @@ namespace Belsavio.UI
         public override void DeleteSiteContent(int siteId)
         {
             // Deletes every store record belonging to this site.
-            Store.DeleteBySite(siteId); ;
+            Store.DeleteBySite(siteId);
         }
     }
 }
